@@ -1,0 +1,8 @@
+using UnityEngine;
+/// <summary>
+/// Adds no members; every field comes from CraftScriptableObject.
+/// </summary>
+public class CraftItem : CraftScriptableObject
+{
+   
+}
