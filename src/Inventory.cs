@@ -993,7 +993,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				this.ttMaxAmount.text = slot.item.max.ToString();
 				this.ttRare.text = global::LangsList.GetWord("_rareText") + " " + global::LangsList.GetWord(slot.item.rare.ToString());
 				this.ttWeight.text = slot.weightFloat.ToString() + global::LangsList.GetWord("_weightUnit");
-				this.ttPrice.text = global::FormatNumbers.FormatNum((Double)slot.item.price) + " Đ ";
+				this.ttPrice.text = global::FormatNumbers.FormatNum((Single)slot.item.price) + " Đ ";
 			}
 		}
 	}

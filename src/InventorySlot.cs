@@ -17,7 +17,7 @@ public class InventorySlot : MonoBehaviour
     public Image icon;
     public Text AmountText;
     public Text weightText;
-    public int weightFloat;
+    public float weightFloat;
 
     /// <summary>
     /// Does nothing when ignore is set; otherwise item must be non-null, and the slot's id is

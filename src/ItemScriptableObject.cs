@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public enum SlotType { Bag, Cloth, Tool, Used }
+public enum SlotType { Bag, Cloth, Tool, Used, Medical_or_Food }
 public enum ToolType { none,Drill,Axe }
 public enum ClothType { ironSuit, helmet }
 public enum Rare {Common, Rare, Epic, Legendary }

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using Fungus;
 using Proyecto26;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 
 public class Settings : MonoBehaviour
 {
@@ -553,7 +551,7 @@ public class Settings : MonoBehaviour
                     {
                         RegistrationWindow.SetActive(false);
                         pps.SetInt("id_", playerObj.id);
-                        inventory.NetworkLoad();
+                        StartCoroutine(inventory.NetworkLoad());
                     }
                     else
                     {
