@@ -592,7 +592,7 @@ public class Settings : MonoBehaviour
         ErrorLogin.transform.GetChild(1).gameObject.SetActive(false);
         ErrorLogin.SetActive(false);
         inventory.PlayerNickname = fields[0];
-        inventory.PlayerNicknameText.text = fields[0] + "#" + inventory.id;
+        inventory.PlayerNicknameText.text = fields[0] + "#" + datas.id;
 
         datas.nicknames[fields[0].Length - 3] += fields[0] + "!";
         datas.logins[fields[1].Length - 4] += fields[1] + "!";

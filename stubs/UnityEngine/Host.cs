@@ -46,7 +46,11 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> AllObjects() { return roots.ToList().SelectMany(r => r.Subtree()).Select(t => t.gameObject); }
 
-        internal static void Created(GameObject g) { if (building) made.Add(g); }
+        internal static void Created(GameObject g)
+        {
+            roots.Add(g.transform);
+            if (building) made.Add(g);
+        }
         internal static void Added(Component c)
         {
             if (!building && c is MonoBehaviour && c.gameObject.activeInHierarchy) Wake(c.gameObject, true);
@@ -75,8 +79,8 @@ namespace UnityEngine
             foreach (Transform t in root.transform.Subtree().ToList()) if (t.gameObject.activeInHierarchy) Wake(t.gameObject, true);
         }
 
-        /// <summary>Loads a scene at once (the first scene of a run); loads the code asks for wait for the next frame.</summary>
-        public static void LoadScene(int buildIndex) { pendingScene = buildIndex; LoadPending(); }
+        /// <summary>Loads a scene in a frame of its own (the first scene of a run); loads the code asks for wait for the next frame.</summary>
+        public static void LoadScene(int buildIndex) { pendingScene = buildIndex; Frame(); }
         static void LoadPending()
         {
             int index = pendingScene;
@@ -165,12 +169,13 @@ namespace UnityEngine
         /// <summary>Runs one frame of Time.fixedDeltaTime.</summary>
         public static void Frame()
         {
-            if (pendingScene >= 0) LoadPending();
             float dt = Time.fixedDeltaTime;
             now += dt;
             Time.time = (float)now;
             Time.deltaTime = dt;
             Time.frameCount++;
+            // As in Unity, a scene loads at the start of a frame whose Start and Update follow.
+            if (pendingScene >= 0) LoadPending();
             foreach (MonoBehaviour m in Scripts()) if (!m.started && !m.destroyed && m.isActiveAndEnabled) { m.started = true; Send(m, "Start"); }
             List<MonoBehaviour> scripts = Scripts();
             Each("FixedUpdate", scripts);
