@@ -40,7 +40,7 @@ namespace Play
             move.playerInMoving = marker.transform;
             GameObject enter = Go("Enter", marker.transform);
             enter.tag = "locbutton";
-            enter.transform.localPosition = new Vector3(6, 1, 0);
+            enter.transform.localPosition = new Vector3(0, 2, 0);
             Box<BoxCollider>(enter, new Vector3(3, 1, 3));
 
             Transform locations = Go("Locations", null).transform;
@@ -86,6 +86,8 @@ namespace Play
             Box<BoxCollider>(teleportZone, new Vector3(3, 2, 3), true);
 
             BuildCrafting(c);
+            inv.DroppedInGround = Go("Dropped", null);
+            inv.DropPrefab = Resource("Drop", c.prefabs, ResourceIs.drop, DropIconType.drop, null, 1);
 
             Text fps = Label("Fps", s.stats.transform);
             fps.gameObject.AddComponent<FpsMeter>().FpsText = fps;
@@ -119,6 +121,25 @@ namespace Play
             touch.GetComponent<AxisInputSwipeGesture>().axis.key = "Swipe";
             GameObject keys = Go("Axes", c.ui, typeof(AxisInputKeyboard), typeof(AxisInputMouse));
             SetPrivate(keys.GetComponent<AxisInputKeyboard>(), "key", KeyCode.Q);
+        }
+
+        /// <summary>A resource to pick up or gather: a trigger, child 0 its highlight, child 1 its icon.</summary>
+        static GameObject Resource(string name, Transform parent, ResourceIs kind, DropIconType icon, FoodItem item, int amount, int hp = 0, int xp = 0)
+        {
+            GameObject go = Go(name, parent);
+            Box<BoxCollider>(go, new Vector3(1.5f, 2, 1.5f), true);
+            Go("Highlight", go.transform).SetActive(false);
+            ResourceNew re = go.AddComponent<ResourceNew>();
+            re.icon = Go("Icon", go.transform, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+            re.resourceIs = kind;
+            re.iconType = icon;
+            re.item = item;
+            re.amount = amount;
+            re.hp = hp;
+            re.xp = xp;
+            if (item)
+                re.icon.sprite = item.icon;
+            return go;
         }
 
         /// <summary>The crafting screen: category panels of recipe slots, resource rows, the chosen item and the buttons.</summary>

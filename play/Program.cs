@@ -108,7 +108,7 @@ namespace Play
         {
             if (type == "GameObject")
                 return go;
-            object c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == type);
+            object c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == type || x.GetType().BaseType.Name == type);
             if (c == null)
                 throw new ArgumentException(go.name + " has no " + type);
             return c;
@@ -148,6 +148,7 @@ namespace Play
                     float[] f = s.Split(',').Select(Number).ToArray();
                     value = t == typeof(Vector3) ? new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0) : (object)new Vector2(f[0], f[1]);
                 }
+                else if (t == typeof(Sprite)) value = Content.Blank(s);
                 else if (t == typeof(GameObject)) value = s == "null" ? null : Find(s);
                 else if (typeof(Component).IsAssignableFrom(t)) value = s == "null" ? null : Find(s).GetComponent(t) ?? throw new ArgumentException(s + " has no " + t.Name);
                 else return false;
@@ -212,7 +213,8 @@ namespace Play
             if (v == null || v is UnityEngine.Object u && !u) return "null";
             if (v is float f) return f.ToString(CultureInfo.InvariantCulture);
             if (v is UnityEngine.Object o) return o.name;
-            if (v is IList list && !(v is string)) return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
+            if (v is IDictionary map) return "{" + string.Join(", ", map.Keys.Cast<object>().Select(k => k + ": " + Format(map[k]))) + "}";
+            if (v is IList list) return "[" + string.Join(", ", list.Cast<object>().Select(Format)) + "]";
             return v.ToString();
         }
 

@@ -1,0 +1,63 @@
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Job 1: the start on scene 0, and its error paths.
+public class StartTests : GameTest
+{
+    [Fact]
+    public void FirstStartShowsLoadingThenRegistrationDefaultSettingsAndTheChat()
+    {
+        Play.Program.Start();
+        Assert.True(Find("UI/Settings/Loading").activeSelf);
+        Assert.Equal("Loading", TextOf("UI/Settings/Loading/Text"));
+        Assert.True(Get<Inventory>("Player").in_map);
+        Assert.Contains("[server] GET /status-db.example/.json", Output);
+
+        Run("wait 4");
+        Assert.True(Find("UI/Settings/Registration").activeSelf);
+        Assert.False(Find("UI/Settings/Loading").activeSelf);
+        Assert.Equal(4, (int)SettingsFile["qualityLevel"]);
+        Assert.Equal(1, (int)SettingsFile["languageChose"]);
+        Transform chat = Find("UI/Chat/Content").transform;
+        Assert.Equal(3, chat.childCount);
+        Assert.Equal("Trader#7 10:02:45", chat.GetChild(2).GetChild(0).GetComponent<Text>().text);
+        Assert.False(Find("UI/Chat").activeSelf);
+    }
+}
+
+public class LoadingTests : GameTest
+{
+    [Fact]
+    public void LoadingDotsAnimateWhileThePlayerLoads()
+    {
+        pps.SetInt("id_", 1);
+        Play.Program.Start();
+        Run("wait 0.45");
+        Assert.Equal("Loading.", TextOf("UI/Settings/Loading/Text"));
+        Run("wait 0.2");
+        Assert.Equal("Loading..", TextOf("UI/Settings/Loading/Text"));
+    }
+}
+
+public class StartErrorTests : GameTest
+{
+    public StartErrorTests() : base(serverUp: false) { }
+
+    [Fact]
+    public void NoServerAndAnOldVersionStopTheGameWithTheirMessage()
+    {
+        Play.Program.Start();
+        Run("wait 5");
+        Assert.Equal("No internet connection / server timeout", TextOf("Player/Canvas/Error/Message"));
+        Assert.False(Find("UI/Settings/Registration").activeSelf);
+
+        server.Start();
+        server.Apply("PUT", "/status-db.example/v.json", "\"0.9!1.0.2\"");
+        Play.Program.Start();
+        Run("wait 2");
+        Assert.Equal("Version is old. Please update.", TextOf("Player/Canvas/Error/Message"));
+        Assert.True(Get<Inventory>("Player").register);
+    }
+}
