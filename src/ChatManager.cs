@@ -242,7 +242,7 @@ public class ChatManager : MonoBehaviour
         {
             Message msg = new Message(chatIF.text, GetCurrTime(), inventory.PlayerNickname + $"#{inventory.id}");
             string[] sorted = messIDs.sms.Split(',');
-            Array.Sort(sorted);
+            Array.Sort(sorted, (x, y) => int.Parse(x).CompareTo(int.Parse(y)));
             if ((sorted.Length + 1) > 20)
             {
                 string text_1 = "";
