@@ -88,6 +88,7 @@ namespace Play
             BuildCrafting(c);
             inv.DroppedInGround = Go("Dropped", null);
             inv.DropPrefab = Resource("Drop", c.prefabs, ResourceIs.drop, DropIconType.drop, null, 1);
+            BuildWorld(c);
 
             Text fps = Label("Fps", s.stats.transform);
             fps.gameObject.AddComponent<FpsMeter>().FpsText = fps;

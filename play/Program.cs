@@ -71,7 +71,7 @@ namespace Play
                     case "down": Host.PointerDown(Find(a[1]), a.Length > 2 ? int.Parse(a[2]) : -1); Host.Frame(); break;
                     case "move": Host.PointerMove(Number(a[1]), Number(a[2]), a.Length > 3 ? int.Parse(a[3]) : -1); Host.Frame(); break;
                     case "up": Up(a); Host.Frame(); break;
-                    case "click": Host.PointerDown(Find(a[1])); Host.PointerUp(Find(a[1])); Host.Frame(); break;
+                    case "click": Click(Find(a[1])); Host.Frame(); break;
                     case "hover": Host.PointerEnter(Find(a[1])); Host.Frame(); break;
                     case "leave": Host.PointerExit(Find(a[1])); Host.Frame(); break;
                     case "call": Call(Find(a[1]), a[2], a.Skip(3).ToArray()); Host.Frame(); break;
@@ -93,6 +93,12 @@ namespace Play
         {
             KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
             if (down) Host.KeyDown(k); else Host.KeyUp(k);
+        }
+
+        static void Click(GameObject target)
+        {
+            Host.PointerDown(target);
+            Host.PointerUp(target);
         }
 
         static void Up(string[] a)

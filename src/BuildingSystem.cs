@@ -16,7 +16,7 @@ public class BuildingSystem : MonoBehaviour
     public Color pressedColor = Color.green;
     public bool pressed;
     public Image icon;
-    public int rotateInt;
+    public int rotateInt = 1;
     public Color[] typeColors;
 
     /// <summary>

@@ -5,12 +5,6 @@ using Xunit;
 // Jobs 25 and 26: the small components and the input axes.
 public class ComponentTests : GameTest
 {
-    void StartInLocation()
-    {
-        StartAsSeededPlayer();
-        Run("set UI/Settings/Console/Field InputField.text movto 1", "call UI/Settings Settings.Field", "wait 3");
-    }
-
     [Fact]
     public void SmallComponentsShowFpsVersionSoundScaleRotationAndIcon()
     {

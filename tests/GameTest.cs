@@ -44,6 +44,20 @@ public abstract class GameTest : IDisposable
         Run("wait 3");
     }
 
+    /// <summary>Logs in as the seeded player and goes to the location scene through the console.</summary>
+    protected void StartInLocation()
+    {
+        StartAsSeededPlayer();
+        Run("set UI/Settings/Console/Field InputField.text movto 1", "call UI/Settings Settings.Field", "wait 3");
+    }
+
+    protected const string Slots = "Player/Canvas/Inventory/Slots/";
+
+    /// <summary>Drags the item of one slot (a path) onto another.</summary>
+    protected void DragItem(string from, string to) { Run("down " + from + "/Handle/Icon", "up " + to + "/Handle/Icon"); }
+
+    protected static InventorySlot Slot(string path) { return Get<InventorySlot>(path.Contains("/") ? path : Slots + path); }
+
     /// <summary>A later start of the program with the same data folder.</summary>
     protected void Restart(float seconds = 3)
     {

@@ -49,15 +49,16 @@ public class UtilitiesTests
     public void EditorMenusPutTheirKeysAtTheFrontOfTheLanguageList()
     {
         var item = ScriptableObject.CreateInstance<FoodItem>();
-        item.id = 7;
+        item.id = 77;
         typeof(ItemScriptableObject).GetMethod("Updatee", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, null);
-        Assert.Equal(("_7name", "_7descr"), (item.name_key, item.descr_key));
-        Assert.Equal(new[] { "_7descr", "_7name" }, LangsList.langs.translates.words.Take(2).Select(w => w.key));
+        Assert.Equal(("_77name", "_77descr"), (item.name_key, item.descr_key));
+        Assert.Equal(new[] { "_77descr", "_77name" }, LangsList.langs.translates.words.Take(2).Select(w => w.key));
 
         var location = ScriptableObject.CreateInstance<LocationScriptableObject>();
-        location.name = "Forest";
+        location.name = "Swamp";
         location.Addword();
-        Assert.Equal(new[] { "_Forest_desc", "_Forest_name" }, LangsList.langs.translates.words.Take(2).Select(w => w.key));
-        Assert.Equal("_Forest_name", location.NameKey);
+        Assert.Equal(new[] { "_Swamp_desc", "_Swamp_name" }, LangsList.langs.translates.words.Take(2).Select(w => w.key));
+        Assert.Equal("_Swamp_name", location.NameKey);
+        LangsList.langs.translates.words.RemoveRange(0, 4);
     }
 }
