@@ -24,9 +24,9 @@ public class WorldTests : GameTest
         Assert.Equal("Фундамент", TextOf("UI/Build/Categories/Scroll/Floors/Foundation/Name"));
 
         Run("call Player Inventory.RotateBuilding WallPreview");
-        Assert.Equal(90, Find("WallPreview").transform.eulerAngles.y, 2);
+        Assert.Equal(90, Find("WallPreview").transform.rotation.eulerAngles.y, 2);
         Run("call Player Inventory.RotateBuilding WallPreview", "call Player Inventory.RotateBuilding WallPreview", "call Player Inventory.RotateBuilding WallPreview");
-        Assert.Equal(0, Find("WallPreview").transform.eulerAngles.y, 2);
+        Assert.Equal(0, Find("WallPreview").transform.rotation.eulerAngles.y, 2);
         Run("call Player Inventory.RotateBuilding FoundationPreview");
         Assert.Equal(Quaternion.identity, Find("FoundationPreview").transform.rotation);
         Run("call Player Inventory.BuildSystemCancel");

@@ -51,14 +51,12 @@ namespace UnityEngine
     }
     public class Light : Behaviour { public float intensity = 1; }
     public class Canvas : Behaviour { public int sortingOrder; }
-    public class Renderer : Component { public bool enabled = true; }
-    public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
-    public class LineRenderer : Renderer
+    public class SpriteRenderer : Component { public Sprite sprite; }
+    public class LineRenderer : Component
     {
         Vector3[] positions = new Vector3[2];
         public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
-        public Vector3 GetPosition(int index) { return positions[index]; }
     }
     public class Animator : Behaviour
     {
@@ -66,13 +64,11 @@ namespace UnityEngine
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
-        public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetTrigger(string name) { parameters[name] = true; }
         public void ResetTrigger(string name) { parameters[name] = false; }
     }
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public void PlayOneShot(AudioClip clip) { Debug.Log("[audio] " + (clip ? clip.name : "null")); }
     }
 
@@ -195,12 +191,6 @@ namespace UnityEngine.SceneManagement
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public class UnityEvent
-    {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) { calls.Add(call); }
-        public void Invoke() { foreach (UnityAction c in calls.ToList()) c(); }
-    }
 }
 
 namespace UnityEngine.EventSystems
@@ -241,8 +231,8 @@ namespace UnityEngine.UI
         public string text { get { return value; } set { this.value = value ?? ""; } }
         public int fontSize = 14;
     }
-    public class Selectable : Behaviour { public bool interactable = true; }
-    public class Button : Selectable { public Events.UnityEvent onClick = new Events.UnityEvent(); }
+    public class Selectable : Behaviour { }
+    public class Button : Selectable { }
     public class InputField : Selectable
     {
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }

@@ -29,7 +29,6 @@ namespace UnityEngine
         public static bool quit;
 
         public static void RegisterScene(int buildIndex, Action build) { scenes[buildIndex] = build; }
-        public static IEnumerable<GameObject> Roots { get { return roots.Select(t => t.gameObject).ToList(); } }
 
         /// <summary>The object at a path of names from a scene root, such as "Canvas/Settings/Fps".</summary>
         public static GameObject Find(string path)
@@ -130,7 +129,6 @@ namespace UnityEngine
         }
 
         internal static void AddInvoke(MonoBehaviour m, string name, float time, float rate) { invokes.Add((m, name, now + time, rate)); }
-        internal static void CancelInvoke(MonoBehaviour m) { invokes.RemoveAll(i => i.m == m); }
 
         internal static void Destroy(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
         static void DestroyNow(Object o)

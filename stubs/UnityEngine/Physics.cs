@@ -74,12 +74,11 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity;
+        public Vector3 velocity;
         public float drag, angularDrag = 0.05f, mass = 1;
-        public bool isKinematic, useGravity = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 force;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
         public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
         {
@@ -106,7 +105,7 @@ namespace UnityEngine
     /// <summary>A wheel on flat ground at groundHeight: it touches when the ground lies within radius plus suspension below it.</summary>
     public class WheelCollider : Collider
     {
-        public float motorTorque, brakeTorque, steerAngle, radius = 0.5f, suspensionDistance = 0.3f, groundHeight, rpm;
+        public float motorTorque, brakeTorque, steerAngle, radius = 0.5f, suspensionDistance = 0.3f, groundHeight;
         public bool isGrounded { get { return transform.position.y - groundHeight <= radius + suspensionDistance; } }
         public void ConfigureVehicleSubsteps(float speedThreshold, int stepsBelowThreshold, int stepsAboveThreshold) { }
         public bool GetGroundHit(out WheelHit hit)
@@ -236,7 +235,7 @@ namespace UnityEngine.AI
     /// <summary>Walks straight toward its destination at its speed.</summary>
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, stoppingDistance;
+        public float speed = 3.5f;
         public Vector3 destination;
         public Vector3 velocity { get; private set; }
         bool hasPath;
@@ -246,7 +245,7 @@ namespace UnityEngine.AI
             if (!enabled || !hasPath) { velocity = Vector3.zero; return; }
             Vector3 to = destination - transform.position;
             to.y = 0;
-            if (to.magnitude <= Math.Max(stoppingDistance, 1e-3f)) { velocity = Vector3.zero; hasPath = false; return; }
+            if (to.magnitude <= 1e-3f) { velocity = Vector3.zero; hasPath = false; return; }
             velocity = to.normalized * speed;
             transform.position = Vector3.MoveTowards(transform.position, new Vector3(destination.x, transform.position.y, destination.z), speed * dt);
             transform.rotation = Quaternion.LookRotation(to);
