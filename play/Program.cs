@@ -166,30 +166,24 @@ namespace Play
             }
         }
 
-        static object Member(object o, string name, object set = null, bool write = false)
+        /// <summary>The field or property of that name on the object's type or a base type.</summary>
+        static MemberInfo MemberOf(object o, string name)
         {
-            if (o is IList list && int.TryParse(name, out int index))
-                return list[index];
             for (Type t = o.GetType(); t != null; t = t.BaseType)
             {
-                FieldInfo f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
-                if (f != null) { if (write) f.SetValue(o, set); return f.GetValue(o); }
-                PropertyInfo p = t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
-                if (p != null) { if (write) p.SetValue(o, set); return p.GetValue(o); }
+                MemberInfo m = (MemberInfo)t.GetField(name, Members | BindingFlags.DeclaredOnly) ?? t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
+                if (m != null)
+                    return m;
             }
             throw new MissingMemberException(o.GetType().Name + " has no " + name);
         }
 
-        static Type MemberType(object o, string name)
+        static object Member(object o, string name)
         {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(name, Members | BindingFlags.DeclaredOnly);
-                if (f != null) return f.FieldType;
-                PropertyInfo p = t.GetProperty(name, Members | BindingFlags.DeclaredOnly);
-                if (p != null) return p.PropertyType;
-            }
-            throw new MissingMemberException(o.GetType().Name + " has no " + name);
+            if (o is IList list && int.TryParse(name, out int index))
+                return list[index];
+            MemberInfo m = MemberOf(o, name);
+            return m is FieldInfo f ? f.GetValue(o) : ((PropertyInfo)m).GetValue(o);
         }
 
         static object Get(GameObject go, string path)
@@ -207,11 +201,12 @@ namespace Play
             object o = Component(go, parts[0]);
             foreach (string name in parts.Skip(1).Take(parts.Length - 2))
                 o = Member(o, name);
-            string last = parts[parts.Length - 1];
+            MemberInfo m = MemberOf(o, parts[parts.Length - 1]);
+            Type type = m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
             object value;
-            if (!TryConvert(text, MemberType(o, last), out value))
-                throw new FormatException("can't read " + text + " as " + MemberType(o, last).Name);
-            Member(o, last, value, true);
+            if (!TryConvert(text, type, out value))
+                throw new FormatException("can't read " + text + " as " + type.Name);
+            if (m is FieldInfo field) field.SetValue(o, value); else ((PropertyInfo)m).SetValue(o, value);
         }
 
         static string Format(object v)

@@ -315,7 +315,7 @@ namespace UnityEngine
             Transform t = g.transform;
             t.SetParent(parent, false);
             t.localPosition = src.transform.localPosition; t.localRotation = src.transform.localRotation; t.localScale = src.transform.localScale;
-            if (parent == null && src.transform.parent == null) { } else if (parent == null) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
+            if (parent == null && src.transform.parent != null) { t.position = src.transform.position; t.rotation = src.transform.rotation; }
             foreach (Component c in src.components.Skip(1).Where(c => !c.destroyed))
             {
                 Component copy = (Component)Activator.CreateInstance(c.GetType());

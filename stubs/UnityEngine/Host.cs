@@ -185,7 +185,7 @@ namespace UnityEngine
                 var inv = invokes[i];
                 if (!inv.m) { invokes.RemoveAt(i--); continue; }
                 if (inv.at > now + 1e-6) continue;
-                if (inv.rate > 0) invokes[i] = (inv.m, inv.name, inv.at + inv.rate, inv.rate); else invokes.RemoveAt(i--);
+                invokes[i] = (inv.m, inv.name, inv.at + inv.rate, inv.rate);
                 if (inv.m.isActiveAndEnabled) Send(inv.m, inv.name);
             }
             foreach (Coroutine c in running.ToList())
