@@ -28,7 +28,7 @@ public class UtilitiesTests
         pps.SetInt("id_", 42);
         Assert.Equal(42, pps.GetInt("id_"));
         Assert.NotEqual(42, PlayerPrefs.GetInt(pps.StringHash("id_")));
-        PlayerPrefs.SetInt(pps.StringHash("id_"), 43 ^ 256);
+        PlayerPrefs.SetInt(pps.StringHash("id_"), 12345);
         Assert.Equal(0, pps.GetInt("id_"));
     }
 
