@@ -169,15 +169,17 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter/Stay/Exit for overlapping pairs where one is a trigger and one has a body, to scripts on each collider's object and its body's object.</summary>
         internal static void Triggers()
         {
-            List<Collider> all = Live(-1).ToList();
+            // Each collider's body and box once a frame, not once a pair.
+            var all = Live(-1).Select(c => (c, body: c.attachedRigidbody, box: c.bounds)).ToList();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
-                    Collider a = all[i], b = all[j];
-                    if (!(a.isTrigger || b.isTrigger) || a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
-                    if (a.attachedRigidbody != null && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (a.bounds.Intersects(b.bounds)) now.Add((a, b));
+                    var a = all[i];
+                    var b = all[j];
+                    if (!(a.c.isTrigger || b.c.isTrigger) || a.body == null && b.body == null) continue;
+                    if (a.body != null && a.body == b.body) continue;
+                    if (a.box.Intersects(b.box)) now.Add((a.c, b.c));
                 }
             foreach (var p in now)
             {
