@@ -234,8 +234,9 @@ namespace Play
                 inv.slots.Add(slot);
             }
             Slot("Drop", inv.invPanel, inv, 0).qindex = inv.dropIndex;
+            // The window's four quick slots come first: InvTurn copies qslots 4–7 (the screen's) into 0–3 on opening.
             for (int i = 5; i <= 8; i++)
-                inv.qslots.Add(Slot("Quick" + i, window, inv, 0));
+                inv.qslots.Insert(i - 5, Slot("Quick" + i, window, inv, 0));
             foreach (ClothType cloth in Enum.GetValues(typeof(ClothType)))
             {
                 InventorySlot slot = Slot(cloth.ToString(), window, inv, 0);

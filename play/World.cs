@@ -19,9 +19,9 @@ namespace Play
             tree.transform.position = new Vector3(-5, 0, 5);
             tree.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 
-            // The chest stands in front of the player's start: walked up to, it is within reach of ChestOpen's camera.
+            // The chest stands a few steps in front of the player's start, out of ChestOpen's reach until walked up to.
             GameObject chestGo = Go("Chest", null);
-            chestGo.transform.position = new Vector3(0, 1, 4);
+            chestGo.transform.position = new Vector3(0, 1, 8);
             Box<BoxCollider>(chestGo, new Vector3(1, 1, 2.4f), true);
             Go("Highlight", chestGo.transform).SetActive(false);
             Chest chest = chestGo.AddComponent<Chest>();
@@ -111,7 +111,8 @@ namespace Play
             bs.typeColors = new[] { Color.white, new Color(0.2f, 0.4f, 1), new Color(0.6f, 0.2f, 0.8f), new Color(1, 0.6f, 0) };
             bs.buildPanel = Ui("Build", c.ui, typeof(Image));
             bs.icon = Img("Icon", bs.buildPanel.transform);
-            Transform scroll = Ui("Scroll", Ui("Categories", bs.buildPanel.transform).transform).transform;
+            // A scroll view: Categories (its Image) > Viewport > Scroll (the content) > the category panels.
+            Transform scroll = Ui("Scroll", Ui("Viewport", Ui("Categories", bs.buildPanel.transform, typeof(Image)).transform).transform).transform;
             Transform buttons = Ui("Buttons", bs.buildPanel.transform).transform;
             string[] categories = { "Floors", "Walls" };
             BuildScriptableObject[][] pieces =

@@ -104,7 +104,6 @@ public class CameraMove : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoi
             {
                 if (_hit.transform.gameObject.tag == "locgo")
                 {
-                    stop = true;
                     if (pressedLocation)
                     {
                         previousLocation = pressedLocation;
@@ -114,6 +113,7 @@ public class CameraMove : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoi
                     {
                         return;
                     }
+                    stop = true;
                     panelForLoc.SetActive(true);
                     locName.text = LangsList.GetWord(pressedLocation.location.NameKey);
                     locDangerLvl.sprite = pressedLocation.location.dangerLVL;

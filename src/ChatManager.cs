@@ -176,7 +176,7 @@ public class ChatManager : MonoBehaviour
                         {
                             StartCoroutine(GetMessageWithId(int.Parse(smsId)));
                         }
-                        while (SMSs.Count <= int.Parse(messIDs.sms[messIDs.sms.Length - 1].ToString()))
+                        while (SMSs.Count < messIDs.sms.Split(',').Length)
                         {
                             yield return new WaitForSeconds(0.2f);
                         }
@@ -298,8 +298,7 @@ public class ChatManager : MonoBehaviour
     {
         for (int i = 0; i < sms.Length; i++)
         {
-            Instantiate(smsPrefab, chatContent.transform);
-            Transform t = chatContent.transform.GetChild(i);
+            Transform t = Instantiate(smsPrefab, chatContent.transform).transform;
             t.GetChild(0).GetComponent<Text>().text = $"{sms[i].w} {sms[i].tm}";
             t.GetChild(1).GetComponent<Text>().text = sms[i].t;
         }

@@ -231,8 +231,8 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 can++;
             }
         }
-        // Green needs every resource and a player level above requiredLvl.
-        craft.color = can >= SelectCraft.craftResources.Count && SelectCraft.requiredLvl < inv.lvl ? Color.green : Color.red;
+        // Green needs every resource and a player level of at least requiredLvl.
+        craft.color = can >= SelectCraft.craftResources.Count && SelectCraft.requiredLvl <= inv.lvl ? Color.green : Color.red;
         plus.color = SelectCraft.craftAmount * craftAmt <= SelectCraft.craftedItem.max - SelectCraft.craftAmount ? Color.green : Color.red;
         minus.color = craftAmt > 1 ? Color.green : Color.red;
 

@@ -1028,7 +1028,10 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				inventorySlot2.AmountText.text = inventorySlot2.amount.ToString();
 				inventorySlot2.weightFloat = (System.Single)inventorySlot2.amount * inventorySlot2.item.weight;
 				inventorySlot2.weightText.text = inventorySlot2.weightFloat.ToString();
-				this.WeightAllFloat += inventorySlot2.weightFloat;
+				if (this.qslots.IndexOf(inventorySlot2) < 4)
+				{
+					this.WeightAllFloat += inventorySlot2.weightFloat;
+				}
 			}
 			else
 			{
@@ -1078,7 +1081,10 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				inventorySlot2.AmountText.text = inventorySlot2.amount.ToString();
 				inventorySlot2.weightFloat = (System.Single)inventorySlot2.amount * inventorySlot2.item.weight;
 				inventorySlot2.weightText.text = inventorySlot2.weightFloat.ToString();
-				this.WeightAllFloat += inventorySlot2.weightFloat;
+				if (this.qslots.IndexOf(inventorySlot2) < 4)
+				{
+					this.WeightAllFloat += inventorySlot2.weightFloat;
+				}
 			}
 			else
 			{
@@ -1577,6 +1583,10 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 			nslot.amount = oslot.amount;
 			nslot.Empty = false;
 			nslot.SetIcon();
+		}
+		else
+		{
+			this.drag.NullifySlotData(nslot);
 		}
 	}
 

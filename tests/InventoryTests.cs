@@ -15,6 +15,7 @@ public class InventoryTests : GameTest
         Assert.Equal((0.3f, 1f), (Get<Light>("Sun").intensity, Get<Light>("Player/PlayerLight").intensity));
         Assert.Equal("8.1kg / 15kg", TextOf("Player/Canvas/Inventory/Weight"));
         Assert.Equal(0.54f, Get<Image>("Player/Canvas/Inventory/WeightBar").fillAmount, 3);
+        Assert.Equal("Water", Slot("Player/Canvas/Inventory/Quick5").item.name);
         Run("hover " + Slots + "Slot1/Handle/Icon");
         Assert.Equal(new[] { "Яблоко", "Свежее яблоко.", "5", "10", "Редкость: Обычный", "1000 г", "5 Đ " },
             new[] { "Name", "Description", "Amount", "Max", "Rare", "Weight", "Price" }.Select(n => TextOf("Player/Canvas/Inventory/Tooltip/" + n)));
@@ -22,7 +23,11 @@ public class InventoryTests : GameTest
         Assert.False(Find("Player/Canvas/Inventory/Tooltip").activeSelf);
         Assert.False(Get<Inventory>("Player").isOpened);
         Assert.Equal(0.9f, Get<Light>("Sun").intensity);
-        Assert.Equal("_2name", Slot("Player/Canvas/Inventory/Quick5").item.name_key);
+        Run("key I");
+        DragItem("Player/Canvas/Inventory/Quick5", Slots + "Slot5");
+        Run("key I", "key I");
+        Assert.True(Slot("Player/Canvas/Inventory/Quick5").Empty && Slot("Player/Canvas/Hud/Quick1").Empty);
+        Assert.Equal("8.1kg / 15kg", TextOf("Player/Canvas/Inventory/Weight"));
     }
 
     [Fact]

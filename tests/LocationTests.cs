@@ -59,13 +59,19 @@ public class LocationTests : GameTest
         Run("call UI/Craft CraftManager.MinusOneButton", "call UI/Craft CraftManager.CraftButton");
         Assert.Equal(1, Slot("Slot2").amount);
         Assert.Equal(("Rope", 4), (Slot("Slot5").item.name, Slot("Slot5").amount));
+        Get<Inventory>("Player").AddItem(Play.Content.Items[4], 2);
+        Get<Inventory>("Player").AddItem(Play.Content.Items[5], 2);
+        Run("click UI/Craft/CraftPanel/List/ToolsPanel/Axe");
+        Assert.Equal(Color.green, Get<Image>("UI/Craft/CraftPanel/Craft").color);
     }
 
     [Fact]
     public void ChestKeepsWhatIsPutInAcrossRuns()
     {
         StartInLocation();
-        Run("set Player Transform.position 0,0,2.5", "wait 0.1", "key E");
+        Run("key E");
+        Assert.False(Find("Player/Canvas/Chest").activeSelf);
+        Run("set Player Transform.position 0,0,6.5", "wait 0.1", "key E");
         Assert.True(Find("Player/Canvas/Chest").activeSelf);
         Run("key I");
         DragItem(Slots + "Slot1", "Player/Canvas/Chest/ChestSlot1");
@@ -75,7 +81,7 @@ public class LocationTests : GameTest
 
         Restart();
         Run("set UI/Settings/Console/Field InputField.text movto 1", "call UI/Settings Settings.Field", "wait 3");
-        Run("set Player Transform.position 0,0,2.5", "wait 0.1", "key E");
+        Run("set Player Transform.position 0,0,6.5", "wait 0.1", "key E");
         Assert.Equal(("Apple", 5), (Slot("Player/Canvas/Chest/ChestSlot1").item.name, Slot("Player/Canvas/Chest/ChestSlot1").amount));
         Assert.Equal("5", TextOf("Player/Canvas/Chest/ChestSlot1/Handle/Amount"));
         Run("key I");

@@ -9,6 +9,8 @@ public class MapTests : GameTest
     public void MapPansWithinBoundsShowsALocationWalksThereAndEntersIt()
     {
         StartAsSeededPlayer();
+        Run("mouse 987 540", "click UI/Map");
+        Assert.False(Find("UI/LocationPanel").activeSelf);
         Run("down UI/Map", "move 100 50", "up UI/Map");
         Assert.Equal(new Vector3(-40, 50, -20), Find("MapCamera").transform.position);
         Run("down UI/Map", "move 5000 -5000", "up UI/Map");
@@ -33,8 +35,8 @@ public class MapTests : GameTest
         Run("mouse 420 756", "click UI/Map");
         Assert.True(Find("UI/LocationPanel/ComingSoon").activeSelf);
 
-        Run("mouse 1284 972", "click UI/Map", "wait 0.2");
-        Assert.True(Find("UI/Settings/Loading").activeSelf);
+        Run("mouse 1284 972", "click UI/Map");
+        Assert.Equal((true, 0.9f, true), (Find("UI/Settings/Loading").activeSelf, Get<Slider>("UI/Settings/Loading/Bar").value, Get<Inventory>("Player").in_map));
         Run("wait 1");
         Assert.False(Get<Inventory>("Player").in_map);
     }
@@ -49,8 +51,8 @@ public class MapTests : GameTest
         Run("set Player Transform.position 0,0,0", "wait 3");
         Assert.Equal("", TextOf("Player/Canvas/Hud/Teleport"));
         Assert.False(Get<Inventory>("Player").in_map);
-        Run("set Player Transform.position 20,0,0", "wait 3.2");
-        Assert.True(Find("UI/Settings/Loading").activeSelf);
+        Run("set Player Transform.position 20,0,0", "wait 3.04");
+        Assert.Equal((true, 0.9f, false), (Find("UI/Settings/Loading").activeSelf, Get<Slider>("UI/Settings/Loading/Bar").value, Get<Inventory>("Player").in_map));
         Run("wait 0.5");
         Assert.True(Get<Inventory>("Player").in_map);
         Run("call UI/Settings Settings.SwitchScene 1", "wait 1", "call UI/Stats/MoveFps Move.MoveLevel 0", "wait 0.1");

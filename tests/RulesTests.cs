@@ -30,7 +30,7 @@ public class RulesTests : GameTest
     public void PickUpTakesOnlyWhatFitsUnder135PercentOfTheLimit()
     {
         Begin();
-        Run("set " + Slots + "Slot2 InventorySlot.amount 16", "key I", "key I");
+        Run("set " + Slots + "Slot2 InventorySlot.amount 17", "key I", "key I");
         Assert.Equal(20100, inv.WeightAllFloat);
         Run("set Player Transform.position 5,0,5", "wait 0.1", "key E", "wait 2.1");
         Assert.Equal(6, Slot("Slot1").amount);

@@ -15,13 +15,14 @@ public class WorldTests : GameTest
         Assert.True(Find("UI/Build").activeSelf && Find("Grid").activeSelf);
         Assert.True(Get<Camera>("BuildCamera").enabled && !Get<Camera>("Player/MainCamera").enabled);
         Assert.Equal(new Vector3(-10, 20, -10), Find("BuildCamera").transform.position);
-        Run("call Player Inventory.BuildCategoryManager UI/Build/Categories/Scroll/Walls", "call Player Inventory.BuildCategoryColor UI/Build/Buttons/Walls");
-        Assert.Equal(("Стена", "build-wall"), (TextOf("UI/Build/Categories/Scroll/Walls/Wall/Name"), Get<Image>("UI/Build/Categories/Scroll/Walls/Wall/Icon").sprite.name));
-        Assert.Equal(Get<BuildingSystem>("BuildingSystem").typeColors[(int)ColorType.Legendary], Get<Image>("UI/Build/Categories/Scroll/Walls/Stairs/Color").color);
+        Run("call Player Inventory.BuildCategoryManager UI/Build/Categories/Viewport/Scroll/Walls", "call Player Inventory.BuildCategoryColor UI/Build/Buttons/Walls");
+        Assert.Equal(("Стена", "build-wall"), (TextOf("UI/Build/Categories/Viewport/Scroll/Walls/Wall/Name"), Get<Image>("UI/Build/Categories/Viewport/Scroll/Walls/Wall/Icon").sprite.name));
+        Assert.Equal(Get<BuildingSystem>("BuildingSystem").typeColors[(int)ColorType.Legendary], Get<Image>("UI/Build/Categories/Viewport/Scroll/Walls/Stairs/Color").color);
         Assert.Equal(Color.green, Get<Image>("UI/Build/Buttons/Walls").color);
-        Run("call Player Inventory.BuildCategoryManager UI/Build/Categories/Scroll/Floors");
-        Assert.False(Find("UI/Build/Categories/Scroll/Walls").activeSelf);
-        Assert.Equal("Фундамент", TextOf("UI/Build/Categories/Scroll/Floors/Foundation/Name"));
+        Assert.Equal((Color.green, Color.white), (Get<Image>("UI/Build/Categories").color, Get<Image>("UI/Build").color));
+        Run("call Player Inventory.BuildCategoryManager UI/Build/Categories/Viewport/Scroll/Floors");
+        Assert.False(Find("UI/Build/Categories/Viewport/Scroll/Walls").activeSelf);
+        Assert.Equal("Фундамент", TextOf("UI/Build/Categories/Viewport/Scroll/Floors/Foundation/Name"));
 
         Run("call Player Inventory.RotateBuilding WallPreview");
         Assert.Equal(90, Find("WallPreview").transform.rotation.eulerAngles.y, 2);

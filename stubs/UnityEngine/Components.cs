@@ -151,9 +151,8 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool allowSceneActivation = true;
-        internal bool isDoneField;
-        public bool isDone { get { return isDoneField; } }
-        public float progress { get { return isDoneField ? 1f : 0.9f; } }
+        internal bool isDone;
+        public float progress { get { return isDone ? 1f : 0.9f; } }
     }
 }
 
@@ -165,7 +164,7 @@ namespace UnityEngine.SceneManagement
     {
         public static Scene GetActiveScene() { return new Scene { buildIndex = Host.activeScene, name = "Scene" + Host.activeScene }; }
         public static void LoadScene(int sceneBuildIndex) { Host.pendingScene = sceneBuildIndex; }
-        /// <summary>Progress stays 0.9 until allowSceneActivation; the scene is switched on the frame after.</summary>
+        /// <summary>As in Unity, the load goes on in later frames: from the next frame on, progress stays 0.9 until allowSceneActivation; the scene is switched on the frame after.</summary>
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
         {
             AsyncOperation op = new AsyncOperation();
@@ -178,10 +177,10 @@ namespace UnityEngine.SceneManagement
         {
             internal static System.Collections.IEnumerator Wait(AsyncOperation op, int index, GameObject runner)
             {
-                while (!op.allowSceneActivation) yield return null;
+                do yield return null; while (!op.allowSceneActivation);
                 LoadScene(index);
                 yield return null;
-                op.isDoneField = true;
+                op.isDone = true;
                 Object.Destroy(runner);
             }
         }
