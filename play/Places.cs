@@ -117,9 +117,7 @@ namespace Play
             shop.ShopSlotList.Add(shopSlot);
             Add<LangManager>("LangManager", c.ui);
 
-            GameObject touch = Ui("TouchArea", c.ui, typeof(Image), typeof(AxisInputPinchGesture), typeof(AxisInputSwipeGesture));
-            touch.GetComponent<AxisInputPinchGesture>().axis.key = "Zoom";
-            touch.GetComponent<AxisInputSwipeGesture>().axis.key = "Swipe";
+            Ui("TouchArea", c.ui, typeof(Image), typeof(AxisInputPinchGesture), typeof(AxisInputSwipeGesture));
             GameObject keys = Go("Axes", c.ui, typeof(AxisInputKeyboard), typeof(AxisInputMouse));
             SetPrivate(keys.GetComponent<AxisInputKeyboard>(), "key", KeyCode.Q);
         }

@@ -261,6 +261,7 @@ namespace Play
             inv.ttPrice = Label("Price", tt);
             inv.WeightAllText = Label("Weight", window);
             inv.WeightBar = Img("WeightBar", window);
+            inv.weightBarGradient = new Gradient { start = Color.green, end = Color.red };
             inv.SplitButton = Btn("Split", window, "_split").gameObject;
             inv.eatButton = Btn("Eat", window, "_eat").gameObject;
             InvPlayerRot rot = Add<InvPlayerRot>("Preview", window);

@@ -44,8 +44,6 @@ public class AxleInfo
     {
         foreach (WheelCollider wheel in new[] { leftWheel, rightWheel })
         {
-            if (wheel.transform.childCount == 0)
-                continue;
             Vector3 position;
             Quaternion rotation;
             wheel.GetWorldPose(out position, out rotation);

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 2 to 5: register, log in, resume and save, against the server stand-in.
+// Register, log in, resume and save, against the server stand-in.
 public class AccountTests : GameTest
 {
     void Type(string nickname, string login, string password)

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 6: the chat.
+// The chat.
 public class ChatTests : GameTest
 {
     string LastLine(int child) { Transform c = Find("UI/Chat/Content").transform; return c.GetChild(c.childCount - 1).GetChild(child).GetComponent<Text>().text; }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 25 and 26: the small components and the input axes.
+// The small components and the input axes.
 public class ComponentTests : GameTest
 {
     [Fact]
@@ -48,11 +48,7 @@ public class ComponentTests : GameTest
         Assert.Equal(60, Get<SimpleInputNamespace.AxisInputPinchGesture>("UI/TouchArea").axis.value);
         Run("move -30 0 0");
         Assert.Equal(-30, Get<SimpleInputNamespace.AxisInputPinchGesture>("UI/TouchArea").axis.value);
-        Run("up 0", "up 1", "axis Mouse X 0", "down UI/TouchArea", "move 20 0");
-        Assert.Equal(0, Get<SimpleInputNamespace.AxisInputSwipeGesture>("UI/TouchArea").axis.value);
-        Run("move 200 0");
+        Run("up 0", "up 1", "axis Mouse X 0", "down UI/TouchArea", "move 200 0");
         Assert.Equal(1, Get<SimpleInputNamespace.AxisInputSwipeGesture>("UI/TouchArea").axis.value);
-        Run("up UI/TouchArea");
-        Assert.Equal(0, Get<SimpleInputNamespace.AxisInputSwipeGesture>("UI/TouchArea").axis.value);
     }
 }

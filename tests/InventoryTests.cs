@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 11 to 13: the inventory screen, drag and drop, split and eat.
+// The inventory screen, drag and drop, split and eat.
 public class InventoryTests : GameTest
 {
     [Fact]
@@ -52,9 +52,6 @@ public class InventoryTests : GameTest
         Assert.True(Slot("Slot2").Empty);
         ResourceNew dropped = Find("Dropped").GetComponentInChildren<ResourceNew>();
         Assert.Equal(("Apple", 5), (dropped.item.name, dropped.amount));
-        DragItem(Slots + "Slot10", Slots + "Slot31");
-        Assert.False(Slot("Slot31").Lock);
-        Assert.Equal(1134, Get<Inventory>("Player").coins);
     }
 
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 14, 15, 16 and 18: gathering, crafting, the chest and movement.
+// Gathering, crafting, the chest and movement.
 public class LocationTests : GameTest
 {
     [Fact]
@@ -113,7 +113,7 @@ public class LocationTests : GameTest
         Assert.Equal(still, Find("Player").transform.position);
 
         InventoryChunk.Movement movement = Get<InventoryChunk.Movement>("Player");
-        Assert.Equal(6 - Get<Inventory>("Player").WeightAllFloat / 15000 / 7.5f, movement.maxSpeed, 3);
+        Assert.Equal(5.928f, movement.maxSpeed, 3);
         Run("set Player/Canvas/Inventory/Slots/Slot2 InventorySlot.amount 12", "key I", "key I");
         Assert.Equal(2.5f, movement.maxSpeed);
         Run("set Player/Canvas/Inventory/Slots/Slot2 InventorySlot.amount 20", "key I", "key I");

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10 and 17: the world map, the teleport and scene switches.
+// The world map, the teleport and scene switches.
 public class MapTests : GameTest
 {
     [Fact]

@@ -23,7 +23,7 @@ public class RulesTests : GameTest
         inv.RemoveItems(Content.Items[1], 13);
         Assert.True(Slot("Slot1").Empty);
         Assert.Equal((7, 2), (Slot("Slot5").amount, Slot("Slot6").amount));
-        Assert.Equal(24, inv.FindItemInPocket(Content.Items[1]) + inv.FindItemInPocket(Content.Items[4]) * 3);
+        Assert.Equal((9, 5), (inv.FindItemInPocket(Content.Items[1]), inv.FindItemInPocket(Content.Items[4])));
     }
 
     [Fact]

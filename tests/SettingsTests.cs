@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 7, 8 and 9: settings, language and the console.
+// Settings, language and the console.
 public class SettingsTests : GameTest
 {
     [Fact]

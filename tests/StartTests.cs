@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 1: the start on scene 0, and its error paths.
+// The start on scene 0, and its error paths.
 public class StartTests : GameTest
 {
     [Fact]

@@ -7,7 +7,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Job 27: number format, the obfuscated PlayerPrefs, the bit mask and the two editor menus.
+// Number format, the obfuscated PlayerPrefs, the bit mask and the two editor menus.
 public class UtilitiesTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 19 to 24: building, the house, the car, the animal, the spawner and the floater.
+// Building, the house, the car, the animal, the spawner and the floater.
 public class WorldTests : GameTest
 {
     [Fact]
@@ -84,9 +84,9 @@ public class WorldTests : GameTest
     {
         UnityEngine.Random.InitState(5);
         StartInLocation();
-        Vector3 start = Find("Animal").transform.position;
+        Vector3 start = Find("Animal").transform.position, destination = Get<UnityEngine.AI.NavMeshAgent>("Animal").destination;
         Run("wait 2.2");
-        Assert.NotEqual(start, Get<UnityEngine.AI.NavMeshAgent>("Animal").destination);
+        Assert.NotEqual(destination, Get<UnityEngine.AI.NavMeshAgent>("Animal").destination);
         Assert.True(Get<Animator>("Animal").GetFloat("Speed") > 0.9f);
         Run("wait 1");
         Assert.NotEqual(start, Find("Animal").transform.position);

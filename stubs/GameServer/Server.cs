@@ -16,11 +16,11 @@ namespace GameServer
     {
         readonly HttpListener listener = new HttpListener();
         readonly object gate = new object();
-        public JObject Tree { get; private set; }
+        readonly JObject tree;
 
         public Server(int port, string seedPath)
         {
-            Tree = JObject.Parse(File.ReadAllText(seedPath));
+            tree = JObject.Parse(File.ReadAllText(seedPath));
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
         }
 
@@ -84,7 +84,7 @@ namespace GameServer
 
         JToken Node(string[] keys, bool create)
         {
-            JToken node = Tree;
+            JToken node = tree;
             foreach (string key in keys)
             {
                 JToken next = node is JObject o ? o[key] : node is JArray a && int.TryParse(key, out int i) && i < a.Count ? a[i] : null;

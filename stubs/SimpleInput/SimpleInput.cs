@@ -16,11 +16,7 @@ public static class SimpleInput
     static int tracking;
     static Ticker ticker;
 
-    public class AxisInput : BaseInput<string, float>
-    {
-        public AxisInput() { }
-        public AxisInput(string key) { this.key = key; }
-    }
+    public class AxisInput : BaseInput<string, float> { }
 
     internal static void Track(int change)
     {
@@ -46,7 +42,6 @@ namespace SimpleInputNamespace
 {
     public class BaseInput<K, V>
     {
-        public K key;
         public V value;
         bool tracked;
         public void StartTracking() { if (!tracked) { tracked = true; SimpleInput.Track(1); } }
@@ -126,8 +121,8 @@ namespace SimpleInputNamespace
     /// <summary>On-screen joystick: the drag offset from the press point within movementAreaRadius gives xAxis and yAxis from -1 to 1; both return to 0 on release.</summary>
     public class Joystickone : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
     {
-        public SimpleInput.AxisInput xAxis = new SimpleInput.AxisInput("Horizontal");
-        public SimpleInput.AxisInput yAxis = new SimpleInput.AxisInput("Vertical");
+        public SimpleInput.AxisInput xAxis = new SimpleInput.AxisInput();
+        public SimpleInput.AxisInput yAxis = new SimpleInput.AxisInput();
         public float movementAreaRadius = 75f;
         Vector2 pressPosition;
 

@@ -25,14 +25,11 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Reads Resources/PATH.json or .txt beside the program.</summary>
+        /// <summary>Reads Resources/PATH.json beside the program.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            foreach (string ext in new[] { ".json", ".txt" })
-            {
-                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-                if (typeof(T) == typeof(TextAsset) && File.Exists(file)) return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = path };
-            }
+            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (typeof(T) == typeof(TextAsset) && File.Exists(file)) return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = path };
             return null;
         }
     }
@@ -54,8 +51,7 @@ namespace UnityEngine
     public class SpriteRenderer : Component { public Sprite sprite; }
     public class LineRenderer : Component
     {
-        Vector3[] positions = new Vector3[2];
-        public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
+        readonly Vector3[] positions = new Vector3[2];
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
     }
     public class Animator : Behaviour
@@ -72,7 +68,7 @@ namespace UnityEngine
         public void PlayOneShot(AudioClip clip) { Debug.Log("[audio] " + (clip ? clip.name : "null")); }
     }
 
-    public enum RuntimePlatform { WindowsPlayer = 2, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     /// <summary>Settings from the environment: GAME_DATA (data folder), GAME_VERSION, GAME_DEVICE_ID.</summary>
     public static class Application
@@ -129,10 +125,9 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, BackQuote = 96,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow, LeftShift = 304, Mouse0 = 323
+        Backspace = 8, Escape = 27, Space = 32, BackQuote = 96,
+        A = 97, D = 100, E = 101, I = 105, O = 111, P = 112, Q = 113, S = 115, U = 117, W = 119,
+        KeypadEnter = 271, LeftShift = 304
     }
 
     public static class Input
@@ -200,10 +195,8 @@ namespace UnityEngine.EventSystems
     public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
 
     public struct RaycastResult { public GameObject gameObject; }
 
@@ -211,7 +204,7 @@ namespace UnityEngine.EventSystems
     {
         public int pointerId;
         public Vector2 position, delta, pressPosition;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public RaycastResult pointerCurrentRaycast;
     }
 }
 
@@ -234,7 +227,7 @@ namespace UnityEngine.UI
     public class Button : Selectable { }
     public class InputField : Selectable
     {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum ContentType { Standard, IntegerNumber, Password }
         string value = "";
         public ContentType contentType;
         public string text { get { return value; } set { this.value = value ?? ""; } }

@@ -53,7 +53,6 @@ namespace UnityEngine
             return copy;
         }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Clone(original, parent); }
 
         public static void Destroy(Object obj) { if (obj) Host.Destroy(obj); }
         public static void DontDestroyOnLoad(Object target)

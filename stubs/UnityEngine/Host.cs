@@ -169,7 +169,6 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             now += dt;
-            Time.time = (float)now;
             Time.deltaTime = dt;
             Time.frameCount++;
             // As in Unity, a scene loads at the start of a frame whose Start and Update follow.
@@ -244,7 +243,7 @@ namespace UnityEngine
         {
             PointerEventData d = new PointerEventData { pointerId = pointerId, position = Input.mousePosition, delta = Vector2.zero };
             d.pressPosition = d.position;
-            d.pointerCurrentRaycast = d.pointerPressRaycast = new RaycastResult { gameObject = target };
+            d.pointerCurrentRaycast = new RaycastResult { gameObject = target };
             pointers[pointerId] = d;
             GameObject press = Handler<IPointerDownHandler>(target);
             Execute<IPointerDownHandler>(press, h => h.OnPointerDown(d));
@@ -259,7 +258,7 @@ namespace UnityEngine
             d.position += d.delta;
             if (pointerId < 0) Input.mousePosition = d.position;
             var p = pressed[pointerId];
-            if (!p.dragging) { Execute<IBeginDragHandler>(p.drag, h => h.OnBeginDrag(d)); pressed[pointerId] = (p.press, p.drag, true); }
+            pressed[pointerId] = (p.press, p.drag, true);
             Execute<IDragHandler>(p.drag, h => h.OnDrag(d));
         }
 
@@ -271,7 +270,7 @@ namespace UnityEngine
             d.pointerCurrentRaycast = new RaycastResult { gameObject = over };
             Execute<IPointerUpHandler>(p.press, h => h.OnPointerUp(d));
             if (p.press && Handler<IPointerClickHandler>(over) == p.press) Execute<IPointerClickHandler>(p.press, h => h.OnPointerClick(d));
-            if (p.dragging) { Execute<IDropHandler>(Handler<IDropHandler>(over), h => h.OnDrop(d)); Execute<IEndDragHandler>(p.drag, h => h.OnEndDrag(d)); }
+            if (p.dragging) Execute<IEndDragHandler>(p.drag, h => h.OnEndDrag(d));
             pointers.Remove(pointerId);
             pressed.Remove(pointerId);
         }

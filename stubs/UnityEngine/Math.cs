@@ -144,11 +144,11 @@ namespace UnityEngine
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
-    /// <summary>Two-key gradient: Evaluate blends from the first colour to the second.</summary>
+    /// <summary>Two-key gradient: Evaluate blends from the first colour to the second (plain white by default).</summary>
     [Serializable]
     public class Gradient
     {
-        public Color start = Color.green, end = Color.red;
+        public Color start = Color.white, end = Color.white;
         public Color Evaluate(float time) { return Color.Lerp(start, end, time); }
     }
 
@@ -188,7 +188,6 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;

@@ -41,7 +41,7 @@ namespace UnityEngine
         public Transform transform { get { return collider ? collider.transform : null; } }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration }
     [Flags]
     public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotation = 112, FreezePosition = 14, FreezeAll = 126 }
 
@@ -67,29 +67,19 @@ namespace UnityEngine
     }
     public class BoxCollider : Collider { }
     public class MeshCollider : Collider { }
-    public class SphereCollider : Collider
-    {
-        public float radius { get { return size.x / 2; } set { size = Vector3.one * value * 2; } }
-    }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float drag, angularDrag = 0.05f, mass = 1;
-        public bool isKinematic;
         public RigidbodyConstraints constraints;
         Vector3 force;
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
-        {
-            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) force += mode == ForceMode.Force ? f / mass : f;
-            else velocity += mode == ForceMode.Impulse ? f / mass : f;
-        }
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) { force += mode == ForceMode.Force ? f / mass : f; }
         public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode = ForceMode.Force) { AddForce(f, mode); }
 
         internal override void Step(float dt)
         {
-            if (isKinematic) return;
             velocity = (velocity + force * dt) * Mathf.Clamp01(1 - drag * dt);
             force = Vector3.zero;
             Vector3 move = velocity * dt;
