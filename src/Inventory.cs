@@ -899,6 +899,14 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 								this.s.RegistrationWindow.SetActive(true);
 							}
 						}
+						else
+						{
+							this.canSave = false;
+							this.register = true;
+							this.ind.Stopped = true;
+							this.s.loadingScreen.SetActive(false);
+							this.s.RegistrationWindow.SetActive(true);
+						}
 					}
 					else
 					{
@@ -913,6 +921,10 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 				this.s.LoadSettings();
 				yield break;
+			}
+			else
+			{
+				this.StopGame("Connection lost.");
 			}
 		}
 		else
@@ -1454,7 +1466,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 
 	private void OnApplicationPause(System.Boolean pauseStatus)
 	{
-		if (global::UnityEngine.Application.platform == global::UnityEngine.RuntimePlatform.Android)
+		if (global::UnityEngine.Application.platform == global::UnityEngine.RuntimePlatform.Android && pauseStatus && !this.register)
 		{
 			this.InvTurn(false);
 			this.cm.CPTurn(false);

@@ -376,17 +376,14 @@ public class Settings : MonoBehaviour
         if (RegOrLog)
         {
             var nickField = RegistrationWindow.transform.GetChild(1).GetComponent<InputField>();
-            if (nickField.text.Length!=0)
+            int pId = 0;
+            try { pId = int.Parse(nickField.text); } catch (Exception) { }
+            if (pId == 0)
             {
-                int pId = 0;
-                try { pId = int.Parse(nickField.text); } catch (Exception) { }
-                if (pId == 0)
-                {
-                    ErrorLogin.SetActive(true);
-                    ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthNickname");
-                    ErrorLogin.transform.GetChild(1).gameObject.SetActive(false);
-                    return;
-                }
+                ErrorLogin.SetActive(true);
+                ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthNickname");
+                ErrorLogin.transform.GetChild(1).gameObject.SetActive(false);
+                return;
             }
             var loginField = RegistrationWindow.transform.GetChild(2).GetComponent<InputField>();
             int loginLenght = loginField.text.Length;
@@ -466,12 +463,19 @@ public class Settings : MonoBehaviour
         if (datas.logins.Length == 0)
         {
             print("TAKING USER DATAS");
+            bool failed = false;
             RestClient.Get<Logins>("https://accounts-db.example/ll/.json").Then(
             responce =>
             {
                 datas = responce;
-            });
-            while (datas.nicknames.Length == 0) { yield return new WaitForSeconds(0.2f); }
+            }).Catch(error => failed = true);
+            while (datas.nicknames.Length == 0 && !failed) { yield return new WaitForSeconds(0.2f); }
+            if (failed)
+            {
+                ErrorLogin.SetActive(true);
+                ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = "No internet connection / server timeout";
+                yield break;
+            }
         }
         else { print("USER DATAS IS ALREADY TAKED"); }
         print("registering");
@@ -520,9 +524,11 @@ public class Settings : MonoBehaviour
         { 
             playerObj.dts = null; 
             print("TAKING USER DATA for " + int.Parse(field[0])); print(field[0]+" "+field[1]);
+            bool answered = false;
             RestClient.Get("https://players-db.example/players/" + int.Parse(field[0]) + ".json",
             (error, response) =>
             {
+                answered = true;
                 if (error != null)
                 {
                     // Обработка ошибки запроса
@@ -536,7 +542,8 @@ public class Settings : MonoBehaviour
             progress =>
             {
             });
-            while (playerObj.dts == null) { yield return new WaitForSeconds(0.2f); }
+            // A failed request or an id the server lacks ends in "unkn" below.
+            while (!answered) { yield return new WaitForSeconds(0.2f); }
         }
         else { print("USER DATA IS ALREADY TAKED " + playerObj.id + " " +int.Parse(field[0])); }
         ErrorLogin.transform.GetChild(1).gameObject.SetActive(false);
@@ -591,6 +598,10 @@ public class Settings : MonoBehaviour
     {
         ErrorLogin.transform.GetChild(1).gameObject.SetActive(false);
         ErrorLogin.SetActive(false);
+        // The accounts are taken again so that a registration made since the check is kept.
+        bool fresh = false;
+        RestClient.Get<Logins>("https://accounts-db.example/ll/.json").Then(responce => { datas = responce; fresh = true; }).Catch(error => fresh = true);
+        while (!fresh) { yield return new WaitForSeconds(0.2f); }
         inventory.PlayerNickname = fields[0];
         inventory.PlayerNicknameText.text = fields[0] + "#" + datas.id;
 

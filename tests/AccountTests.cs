@@ -29,17 +29,19 @@ public class AccountTests : GameTest
         Assert.Equal(LangsList.GetWord("_LoginConfirmation"), Error);
         Assert.True(Find("UI/Settings/ErrorLogin/Accept").activeSelf);
 
+        // Another client registers Alice as id 2 before Bobby is accepted.
+        server.Apply("PATCH", "/accounts-db.example/ll.json", "{\"id\": 3, \"nicknames\": [\"\", \"\", \"Alice!\", \"Hunter!\"]}");
         Run("call UI/Settings Settings.AcceptLogin", "wait 1");
         Inventory inv = Get<Inventory>("Player");
-        Assert.Equal("Bobby#2", TextOf("Player/Canvas/Hud/Nickname"));
+        Assert.Equal("Bobby#3", TextOf("Player/Canvas/Hud/Nickname"));
         Assert.InRange(inv.coins, 70, 399);
         Assert.False(Find("UI/Settings/Registration").activeSelf);
         JToken accounts = Node("/accounts-db.example/ll.json");
-        Assert.Equal(3, (int)accounts["id"]);
-        Assert.Equal("Bobby!", (string)accounts["nicknames"][2]);
+        Assert.Equal(4, (int)accounts["id"]);
+        Assert.Equal("Alice!Bobby!", (string)accounts["nicknames"][2]);
         Assert.Equal("robert!", (string)accounts["logins"][2]);
-        Assert.Equal(2, pps.GetInt("id_"));
-        JToken player = Node("/players-db.example/players/2.json");
+        Assert.Equal(3, pps.GetInt("id_"));
+        JToken player = Node("/players-db.example/players/3.json");
         Assert.Equal("Bobby", (string)player["nm"]);
         Assert.Equal((int)inv.coins, (int)player["m"]);
         Assert.Equal("device-0001!", (string)player["uid"]);
@@ -54,6 +56,10 @@ public class AccountTests : GameTest
             "call UI/Settings Settings.LoginSliderTurner UI/Settings/Registration/Switcher/Slider");
         Assert.Equal(LangsList.GetWord("_inputfieldID"), TextOf("UI/Settings/Registration/Nickname/Label"));
         Type("abc", "hunter1", "pass1");
+        Assert.Equal(LangsList.GetWord("_errorLengthNickname"), Error);
+        Type("99", "hunter1", "pass1");
+        Assert.Equal(LangsList.GetWord("unkn"), Error);
+        Type("", "hunter1", "pass1");
         Assert.Equal(LangsList.GetWord("_errorLengthNickname"), Error);
         Type("1", "hunter1", "pass1");
         Assert.Equal(LangsList.GetWord("unknDev"), Error);
@@ -85,6 +91,11 @@ public class AccountTests : GameTest
         Assert.True(inv.slots[30].Lock && !inv.slots[29].Lock);
         Assert.Equal("lock", inv.slots[30].icon.sprite.name);
         Assert.Equal("_2name", inv.qslots[0].item.name_key);
+
+        Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "other-device");
+        Restart();
+        Assert.True(Find("UI/Settings/Registration").activeSelf);
+        Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
 
         pps.SetInt("id_", 99);
         Restart(5);

@@ -52,6 +52,9 @@ public class StartErrorTests : GameTest
         Run("wait 5");
         Assert.Equal("No internet connection / server timeout", TextOf("Player/Canvas/Error/Message"));
         Assert.False(Find("UI/Settings/Registration").activeSelf);
+        Run("set UI/Settings/Registration/Nickname InputField.text Bobby", "set UI/Settings/Registration/Login InputField.text robert",
+            "set UI/Settings/Registration/Password InputField.text secret", "call UI/Settings Settings.Registration", "wait 0.5");
+        Assert.Equal("No internet connection / server timeout", TextOf("UI/Settings/ErrorLogin/Text"));
 
         server.Start();
         server.Apply("PUT", "/status-db.example/v.json", "\"0.9!1.0.2\"");
@@ -59,5 +62,10 @@ public class StartErrorTests : GameTest
         Run("wait 2");
         Assert.Equal("Version is old. Please update.", TextOf("Player/Canvas/Error/Message"));
         Assert.True(Get<Inventory>("Player").register);
+
+        server.Apply("PATCH", "/status-db.example/.json", "{\"online\": 1, \"v\": \"1.0.3\"}");
+        Play.Program.Start();
+        Run("wait 2");
+        Assert.Equal("Connection lost.", TextOf("Player/Canvas/Error/Message"));
     }
 }

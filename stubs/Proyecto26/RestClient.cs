@@ -22,18 +22,30 @@ namespace Proyecto26
         public string Text { get { return Encoding.UTF8.GetString(Data); } }
     }
 
-    /// <summary>Resolved once with the answer; never resolved when the request fails.</summary>
+    /// <summary>Resolved once with the answer, or rejected with the error when the request fails.</summary>
     public class Promise<T>
     {
         readonly List<Action<T>> callbacks = new List<Action<T>>();
+        readonly List<Action<Exception>> errorCallbacks = new List<Action<Exception>>();
         bool resolved;
         T value;
+        Exception error;
 
         internal void Resolve(T v)
         {
             resolved = true;
             value = v;
             foreach (Action<T> c in callbacks) c(v);
+        }
+        internal void Reject(Exception e)
+        {
+            error = e;
+            foreach (Action<Exception> c in errorCallbacks) c(e);
+        }
+        public Promise<T> Catch(Action<Exception> onRejected)
+        {
+            if (error != null) onRejected(error); else errorCallbacks.Add(onRejected);
+            return this;
         }
         public Promise<T> Then(Action<T> onResolved)
         {
@@ -66,6 +78,7 @@ namespace Proyecto26
             Send(method, url, body, (error, response) =>
             {
                 if (error == null) promise.Resolve(JsonUtility.FromJson<T>(response.Text));
+                else promise.Reject(error);
             });
             return promise;
         }
