@@ -30,7 +30,8 @@ public class ChestOpen : MonoBehaviour {
 
     public void OnTriggerExit(Collider other)
     {
-        if (other.GetComponent<Chest>())
+        // Only an open chest is closed and saved; a shut one's panel doesn't hold its contents.
+        if (other.GetComponent<Chest>() && other.GetComponent<Chest>().panel.activeSelf)
         {
             OpenChest(other.GetComponent<Chest>(), false);
         }

@@ -57,12 +57,12 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         // Releases over anything but a CraftSlot are ignored.
         if (eventData.pointerCurrentRaycast.gameObject.GetComponent<CraftSlot>() == null) return;
 
-        // Clicking the recipe already shown does nothing and keeps the batch size; picking another
-        // recipe resets the batch to 1.
+        // Clicking the recipe already shown keeps the batch size and counts the held amounts
+        // again; picking another recipe resets the batch to 1.
         if (oldCraft)
         {
-            if (oldCraft == eventData.pointerCurrentRaycast.gameObject.GetComponent<CraftSlot>().itemInSlot) return;
-            craftAmt = 1;
+            if (oldCraft != eventData.pointerCurrentRaycast.gameObject.GetComponent<CraftSlot>().itemInSlot)
+                craftAmt = 1;
         }
         SelectCraft = eventData.pointerCurrentRaycast.gameObject.GetComponent<CraftSlot>().itemInSlot;
         // All material rows are hidden first, then row i is shown for resource i, so the panel
@@ -205,8 +205,8 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     }
     public void PlusOneButton()//При нажатии - PlusOne
     {
-        // Checked before increment, e.g. max 10 and craftAmount 3 allows craftAmt up to 4.
-        if (SelectCraft.craftAmount * craftAmt >= SelectCraft.craftedItem.max) return;
+        // The next batch must stay within max, e.g. max 10 and craftAmount 3 allows craftAmt up to 3.
+        if (SelectCraft.craftAmount * (craftAmt + 1) > SelectCraft.craftedItem.max) return;
         craftAmt++;
         CraftAmount.text = LangsList.GetWord("_amountCraft") + (craftAmt * SelectCraft.craftAmount).ToString();
         CraftButtonsColor();

@@ -1232,6 +1232,10 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 
 	public void Eat()
 	{
+		if (!this.SelectSlot || this.SelectSlot.Empty)
+		{
+			return;
+		}
 		System.Int32 num = 0;
 		if (this.SelectSlot.item.hungerAmount != 0 && this.ind.foodAmount + this.SelectSlot.item.hungerAmount - 2f < this.ind.MaxFood)
 		{
@@ -1351,13 +1355,13 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		yield return new global::UnityEngine.WaitForSeconds(2f);
 		this.movement.playerAnimator.ResetTrigger("hit");
 		this.hitting = false;
-		if (this.colliderOld)
+		if (this.colliderOld && this.colliderOld.GetComponent<global::ResourceNew>())
 		{
 			global::ResourceNew re = this.colliderOld.GetComponent<global::ResourceNew>();
 			if (re.resourceIs == global::ResourceIs.resource)
 			{
 				re.hp--;
-				if (re.hp <= 0)
+				if (re.hp == 0)
 				{
 					this.AddItem(re.item, re.amount);
 					this.xp += re.xp;
@@ -1537,13 +1541,13 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		System.Boolean flag2 = false;
 		foreach (global::InventorySlot inventorySlot3 in this.slots)
 		{
-			if (inventorySlot3.Empty && !flag2)
+			if (inventorySlot3.Empty && !inventorySlot3.Lock && !flag2)
 			{
 				flag = false;
 				flag2 = true;
 			}
 		}
-		if (flag)
+		if (flag && amount > 0)
 		{
 			this.SpawnItem(_item, amount);
 		}

@@ -63,6 +63,10 @@ public class LocationTests : GameTest
         Get<Inventory>("Player").AddItem(Play.Content.Items[5], 2);
         Run("click UI/Craft/CraftPanel/List/ToolsPanel/Axe");
         Assert.Equal(Color.green, Get<Image>("UI/Craft/CraftPanel/Craft").color);
+        Get<Inventory>("Player").RemoveItems(Play.Content.Items[5], 2);
+        Run("click UI/Craft/CraftPanel/List/ToolsPanel/Axe", "call UI/Craft CraftManager.CraftButton");
+        Assert.Equal(Color.red, Get<Image>("UI/Craft/CraftPanel/Craft").color);
+        Assert.Equal(0, Get<Inventory>("Player").FindItemInPocket(Play.Content.Items[6]));
     }
 
     [Fact]
@@ -81,6 +85,7 @@ public class LocationTests : GameTest
 
         Restart();
         Run("set UI/Settings/Console/Field InputField.text movto 1", "call UI/Settings Settings.Field", "wait 3");
+        Run("set Player Transform.position 0,0,6.5", "wait 0.1", "set Player Transform.position 0,0,-3", "wait 0.1");
         Run("set Player Transform.position 0,0,6.5", "wait 0.1", "key E");
         Assert.Equal(("Apple", 5), (Slot("Player/Canvas/Chest/ChestSlot1").item.name, Slot("Player/Canvas/Chest/ChestSlot1").amount));
         Assert.Equal("5", TextOf("Player/Canvas/Chest/ChestSlot1/Handle/Amount"));

@@ -24,6 +24,11 @@ public class RulesTests : GameTest
         Assert.True(Slot("Slot1").Empty);
         Assert.Equal((7, 2), (Slot("Slot5").amount, Slot("Slot6").amount));
         Assert.Equal((9, 5), (inv.FindItemInPocket(Content.Items[1]), inv.FindItemInPocket(Content.Items[4])));
+
+        // What no free slot takes lies on the ground.
+        inv.AddItem(Content.Items[4], 1000);
+        Transform ground = inv.DroppedInGround.transform;
+        Assert.Equal(1005, inv.FindItemInPocket(Content.Items[4]) + ground.GetChild(ground.childCount - 1).GetComponent<ResourceNew>().amount);
     }
 
     [Fact]

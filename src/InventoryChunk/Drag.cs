@@ -29,7 +29,7 @@ namespace InventoryChunk
                 inventory.olds.GetComponent<Image>().color = new Color(255, 255, 255, 0.55f);
             // The hit object is taken to sit two levels below its slot. Any other hit records
             // null.
-            inventory.olds = eventData.pointerCurrentRaycast.gameObject.transform.parent.parent.GetComponent<InventorySlot>();
+            inventory.olds = eventData.pointerCurrentRaycast.gameObject.transform.parent?.parent?.GetComponent<InventorySlot>();
             
         }
 
@@ -71,7 +71,7 @@ namespace InventoryChunk
             // The hit can be the slot itself or its icon two levels down.
             var slotScript = eventData.pointerCurrentRaycast.gameObject.GetComponent<InventorySlot>();
             if (slotScript == null)
-                slotScript = eventData.pointerCurrentRaycast.gameObject.transform.parent.parent.GetComponent<InventorySlot>();
+                slotScript = eventData.pointerCurrentRaycast.gameObject.transform.parent?.parent?.GetComponent<InventorySlot>();
             if (slotScript == null)
                 return;
             if (oldSlot.Empty)
@@ -151,6 +151,8 @@ namespace InventoryChunk
                     var offset = slotScript.item.max - slotScript.amount;
                     slotScript.amount += offset;
                     oldSlot.amount -= offset;
+                    slotScript.AmountText.text = slotScript.amount.ToString();
+                    oldSlot.AmountText.text = oldSlot.amount.ToString();
                 }
                 else if (slotScript.item.max - slotScript.amount > oldSlot.amount)
                 {
