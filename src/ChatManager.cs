@@ -59,6 +59,7 @@ public class ChatManager : MonoBehaviour
                 if (ex != null)
                 {
                     Debug.LogError("Ошибка запроса SMS: " + ex.Message);
+                    DataReceived = true;
                     return;
                 }
                 else
@@ -101,6 +102,7 @@ public class ChatManager : MonoBehaviour
                 if (ex != null)
                 {
                     Debug.LogError("Ошибка запроса активных id сообщений: " + ex.Message);
+                    DataReceived = true;
                     return;
                 }
                 else
@@ -118,7 +120,7 @@ public class ChatManager : MonoBehaviour
                 yield return new WaitForSeconds(0.25f);
             }
 
-            if (activeMessagesID.sms != null)
+            if (activeMessagesID != null && activeMessagesID.sms != null)
             {
                 if (activeMessagesID != messIDs)
                 {
@@ -141,14 +143,12 @@ public class ChatManager : MonoBehaviour
                         }
                         if (newIds.Count != 0)
                         {
-                            while (SMSs.ToArray().Length == 0)
+                            while (SMSs.Count < newIds.Count)
                             {
                                 yield return new WaitForSeconds(0.2f);
                             }
-                            while (SMSs.ToArray()[0] == null)
-                            {
-                                yield return new WaitForSeconds(0.2f);
-                            }
+                            // A message that failed or is missing on the server stands as null.
+                            SMSs.RemoveAll(sms => sms == null);
                             if (SMSs.ToArray().Length == 1)
                             {
                                 StartCoroutine(SmsController(SMSs.ToArray()[0], true));
@@ -181,6 +181,7 @@ public class ChatManager : MonoBehaviour
                             yield return new WaitForSeconds(0.2f);
                         }
                         yield return new WaitForSeconds(0.2f);
+                        SMSs.RemoveAll(sms => sms == null);
                         print(SMSs.Count);
                         StartCoroutine(SmsController(SMSs.ToArray()));
                         chat.SetActive(false);
@@ -306,7 +307,7 @@ public class ChatManager : MonoBehaviour
     }
     IEnumerator SmsController(Message sms, bool bl)
     {
-        int childs = chatContent.transform.childCount + 1;
+        int childs = chatContent.transform.childCount;
         if (chatContent.transform.childCount != 0)
         {
             childs = chatContent.transform.childCount;
@@ -319,7 +320,7 @@ public class ChatManager : MonoBehaviour
     }
     void SmsControl(Message msg)
     {
-        int childs = chatContent.transform.childCount + 1;
+        int childs = chatContent.transform.childCount;
         if (chatContent.transform.childCount != 0)
         {
             childs = chatContent.transform.childCount;

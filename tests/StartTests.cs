@@ -56,7 +56,11 @@ public class StartErrorTests : GameTest
             "set UI/Settings/Registration/Password InputField.text secret", "call UI/Settings Settings.Registration", "wait 0.5");
         Assert.Equal("No internet connection / server timeout", TextOf("UI/Settings/ErrorLogin/Text"));
 
+        // The chat asks again once the server answers; a message missing on it is left out.
         server.Start();
+        server.Apply("PATCH", "/chat-db.example/as.json", "{\"sms\":\"9,0,1,2\"}");
+        Run("call UI/ChatManager ChatManager.ChatTurn", "wait 6");
+        Assert.Equal(3, Find("UI/Chat/Content").transform.childCount);
         server.Apply("PUT", "/status-db.example/v.json", "\"0.9!1.0.2\"");
         Play.Program.Start();
         Run("wait 2");
