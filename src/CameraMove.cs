@@ -141,7 +141,7 @@ public class CameraMove : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoi
                     int locsDistance = (int)VectorLocs.magnitude;
                     timeMoving = (int)(locsDistance / speedInMoving);
                     movingButton.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_moveToText") + timeMoving.ToString() + " " + LangsList.GetWord("_timeText");
-                    print("Відстань між " + previousLocation.location.NameKey + " і новою локацією " + locName.text + " == " + locsDistance.ToString() + " та він буде йти секунд " + timeMoving.ToString());
+                    print("Відстань між " + (previousLocation ? previousLocation.location.NameKey : "") + " і новою локацією " + locName.text + " == " + locsDistance.ToString() + " та він буде йти секунд " + timeMoving.ToString());
                 }
             }
             if (_hit.transform.gameObject.tag == "locbutton")

@@ -4,8 +4,8 @@ public static class FormatNumbers
     private static string[] names = { "", "K", "M", "B", "T" };
     public static string FormatNum(float num)
     {
-        // Exact zero is handled first because the "#.##" format prints nothing for zero.
-        if (num == 0)
+        // A value that rounds to zero is handled first because the "#.##" format prints nothing for zero.
+        if (Mathf.Round(num) == 0)
         {
             return "0";
         }

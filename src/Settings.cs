@@ -135,6 +135,7 @@ public class Settings : MonoBehaviour
             minimapCam.gameObject.SetActive(true);
             int level = dd.value * 256;
             levelMap = dd.value;
+            if (minimapTexture) minimapTexture.Release();
             minimapTexture = new RenderTexture(level, level, 32);
             minimapCam.targetTexture = minimapTexture;
             minimapIMG.texture = minimapTexture;
@@ -159,6 +160,7 @@ public class Settings : MonoBehaviour
             dd = dd > 4 ? 4 : dd;
             int level = dd * 256;
             levelMap = dd;
+            if (minimapTexture) minimapTexture.Release();
             minimapTexture = new RenderTexture(level, level, 32);
             minimapCam.targetTexture = minimapTexture;
             minimapIMG.texture = minimapTexture;

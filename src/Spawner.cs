@@ -41,7 +41,7 @@ public class Spawner : MonoBehaviour
             x = Random.Range(-_plane.bounds.extents.x, _plane.bounds.extents.x);
             z = Random.Range(-_plane.bounds.extents.z, _plane.bounds.extents.z);
             SpawnPos = new Vector3(x, y, z);
-            spawned.transform.position = SpawnPos;
+            if (spawned) spawned.transform.position = SpawnPos;
             respawn = false;
         }
    }

@@ -14,6 +14,8 @@ namespace UnityEngine
     {
         public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; name = width + "x" + height; }
+        /// <summary>Nothing is rendered, so there is nothing to free.</summary>
+        public void Release() { }
     }
     public class TextAsset : Object
     {
