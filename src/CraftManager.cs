@@ -226,6 +226,8 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
         for (int i = 0; i < SelectCraft.craftResources.Count; i++)
         {
+            // Counted again here, so reopening the panel after the inventory changed shows the stock held now.
+            SelectCraft.craftResources[i].amountinplayer = inv.FindItemInPocket(SelectCraft.craftResources[i].craftObject);
             if (SelectCraft.craftResources[i].amountinplayer >= SelectCraft.craftResources[i].amount * craftAmt)
             {
                 can++;

@@ -67,6 +67,11 @@ public class LocationTests : GameTest
         Run("click UI/Craft/CraftPanel/List/ToolsPanel/Axe", "call UI/Craft CraftManager.CraftButton");
         Assert.Equal(Color.red, Get<Image>("UI/Craft/CraftPanel/Craft").color);
         Assert.Equal(0, Get<Inventory>("Player").FindItemInPocket(Play.Content.Items[6]));
+        Get<Inventory>("Player").AddItem(Play.Content.Items[5], 2);
+        Run("click UI/Craft/CraftPanel/List/ToolsPanel/Axe", "key U");
+        Get<Inventory>("Player").RemoveItems(Play.Content.Items[5], 2);
+        Run("key U", "call UI/Craft CraftManager.CraftButton");
+        Assert.Equal(0, Get<Inventory>("Player").FindItemInPocket(Play.Content.Items[6]));
     }
 
     [Fact]
