@@ -308,10 +308,6 @@ public class ChatManager : MonoBehaviour
     IEnumerator SmsController(Message sms, bool bl)
     {
         int childs = chatContent.transform.childCount;
-        if (chatContent.transform.childCount != 0)
-        {
-            childs = chatContent.transform.childCount;
-        }
         Instantiate(smsPrefab, chatContent.transform);
         Transform t = chatContent.transform.GetChild(childs);
         t.GetChild(0).GetComponent<Text>().text = $"{sms.w} {sms.tm}";
@@ -321,10 +317,6 @@ public class ChatManager : MonoBehaviour
     void SmsControl(Message msg)
     {
         int childs = chatContent.transform.childCount;
-        if (chatContent.transform.childCount != 0)
-        {
-            childs = chatContent.transform.childCount;
-        }
         Instantiate(smsPrefab, chatContent.transform);
         Transform t = chatContent.transform.GetChild(childs);
         t.GetChild(0).GetComponent<Text>().text = $"{msg.w} {msg.tm}";

@@ -80,28 +80,6 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             childTransform.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord(SelectCraft.craftResources[i].craftObject.name_key);
             childTransform.transform.GetChild(1).GetComponent<Image>().sprite = SelectCraft.craftResources[i].craftObject.icon;
             childTransform.transform.GetChild(2).GetChild(0).GetComponent<Text>().text = SelectCraft.craftResources[i].amount.ToString();
-            // Held amounts are zeroed before the inventory recount so totals from an earlier
-            // selection don't carry over.
-            SelectCraft.craftResources[i].amountinplayer = 0;
-        }
-        // Stacks of one resource spread over several slots are added together.
-        foreach (InventorySlot inSlot in inv.slots)
-        {
-            if (!inSlot.Empty)
-            {
-                for (int i = 0; i < itemsPanelForCraft.transform.childCount; i++)
-                {
-                    if (itemsPanelForCraft.transform.GetChild(i).gameObject.activeSelf)
-                    {
-                        if (inSlot.item == SelectCraft.craftResources[i].craftObject)
-                        {
-                            SelectCraft.craftResources[i].amountinplayer += inSlot.amount;
-                        }
-
-                    }
-                }
-            }
-
         }
         ItemIcon.sprite = SelectCraft.craftedItem.icon;
         ItemName.text = LangsList.GetWord(SelectCraft.craftedItem.name_key);
@@ -133,10 +111,6 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
             {
                 if (SelectCraft.craftResources[i].amountinplayer - SelectCraft.craftResources[i].amount * craftAmt < 0)
                     break;
-                // Held amounts drop with the inventory so button colours follow the remaining
-                // stock without reselecting.
-                SelectCraft.craftResources[i].amountinplayer = SelectCraft.craftResources[i].amountinplayer - SelectCraft.craftResources[i].amount * craftAmt;
-
                 inv.RemoveItems(SelectCraft.craftResources[i].craftObject, SelectCraft.craftResources[i].amount * craftAmt);
                 a++;
             }
@@ -226,7 +200,8 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
         for (int i = 0; i < SelectCraft.craftResources.Count; i++)
         {
-            // Counted again here, so reopening the panel after the inventory changed shows the stock held now.
+            // Held amounts are counted here, across all stacks, for every click, craft and opening of
+            // the panel, so they follow the inventory without reselecting.
             SelectCraft.craftResources[i].amountinplayer = inv.FindItemInPocket(SelectCraft.craftResources[i].craftObject);
             if (SelectCraft.craftResources[i].amountinplayer >= SelectCraft.craftResources[i].amount * craftAmt)
             {
