@@ -73,7 +73,7 @@ namespace Play
             movement.inventory = inv;
             movement._rb = body;
             movement.playerAnimator = model.gameObject.AddComponent<Animator>();
-            movement._joyctick = Ui("Joystick", c.ui, typeof(Image), typeof(Joystickone)).GetComponent<Joystickone>();
+            movement._joyctick = Ui("Joystick", c.ui, typeof(Image), typeof(Joystick)).GetComponent<Joystick>();
             Camera view = Go("MainCamera", c.player, typeof(Camera)).GetComponent<Camera>();
             view.transform.localPosition = new Vector3(0, 1.5f, 0);
             player.AddComponent<ChestOpen>().mainCamera = view;

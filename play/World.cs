@@ -39,7 +39,7 @@ namespace Play
             SimpleCarController car = Go("Car", null, typeof(Rigidbody), typeof(SimpleCarController)).GetComponent<SimpleCarController>();
             car.transform.position = new Vector3(-20, 0, -20);
             car.body = car.GetComponent<Rigidbody>();
-            car.js = Ui("CarJoystick", c.ui, typeof(Image), typeof(Joystickone)).GetComponent<Joystickone>();
+            car.js = Ui("CarJoystick", c.ui, typeof(Image), typeof(Joystick)).GetComponent<Joystick>();
             car.maxMotorTorque = 400;
             car.maxSteeringAngle = 30;
             car.BreakForce = 1000;

@@ -6,7 +6,7 @@ using SimpleInputNamespace;
 /// and Space brakes the motor axles.
 /// </summary>
 public class SimpleCarController : MonoBehaviour {
-    public Joystickone js;
+    public Joystick js;
     public List<AxleInfo> axleInfos; 
     public float maxMotorTorque; 
     public float maxSteeringAngle;

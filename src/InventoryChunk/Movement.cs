@@ -4,7 +4,7 @@ using SimpleInputNamespace;
 namespace InventoryChunk{
     public class Movement : MonoBehaviour
     {
-        public Joystickone _joyctick;
+        public Joystick _joyctick;
         public Animator playerAnimator;
         public Inventory inventory;
         int maximalSpeed = 6;

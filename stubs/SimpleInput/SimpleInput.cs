@@ -119,7 +119,7 @@ namespace SimpleInputNamespace
     }
 
     /// <summary>On-screen joystick: the drag offset from the press point within movementAreaRadius gives xAxis and yAxis from -1 to 1; both return to 0 on release.</summary>
-    public class Joystickone : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
+    public class Joystick : MonoBehaviour, IPointerDownHandler, IDragHandler, IPointerUpHandler
     {
         public SimpleInput.AxisInput xAxis = new SimpleInput.AxisInput();
         public SimpleInput.AxisInput yAxis = new SimpleInput.AxisInput();
