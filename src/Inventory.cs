@@ -243,7 +243,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 	[global::UnityEngine.SerializeField]
 	public global::UnityEngine.Collider[] coll;
 
-	private global::System.ValueTuple<System.Int16, System.Int16>[] lvls = new global::System.ValueTuple<System.Int16, System.Int16>[] { new global::System.ValueTuple<System.Int16, System.Int16>(1, 11), new global::System.ValueTuple<System.Int16, System.Int16>(2, 24), new global::System.ValueTuple<System.Int16, System.Int16>(3, 39), new global::System.ValueTuple<System.Int16, System.Int16>(4, 98), new global::System.ValueTuple<System.Int16, System.Int16>(5, 186) };
+	private (System.Int16, System.Int16)[] lvls = { (1, 11), (2, 24), (3, 39), (4, 98), (5, 186) };
 
 	private global::UnityEngine.Collider colliderOld;
 
@@ -260,17 +260,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		this.tooltipObj.SetActive(false);
 		this.PocketSlots = new global::AnotherSlot[this.slots.Count];
 		this.QuickSlots = new global::AnotherSlot[this.qslots.Count];
-		global::Inventory inventory = this;
-		global::System.Int32 num;
-		if (global::UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != 0)
-		{
-			num = 0;
-		}
-		else
-		{
-			num = 1;
-		}
-		inventory.in_map = num != 0;
+		this.in_map = global::UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 0;
 		this.savePath = global::System.IO.Path.Combine(global::UnityEngine.Application.dataPath, this.saveFileName);
 		this.UIBG.SetActive(true);
 		this.s.loadingScreen.SetActive(true);
@@ -523,7 +513,6 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		yield return new global::UnityEngine.WaitForSeconds(1f);
 		this.teleporting = false;
 		this.s.SwitchScene(sceneNumber);
-		yield break;
 	}
 
 	public void LvlUping()
@@ -532,19 +521,19 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		{
 			return;
 		}
-		while (this.lvl < this.lvls.Length && this.xp >= (global::System.Single)this.lvls[(global::System.Int32)this.lvl].Item2)
+		while (this.lvl < this.lvls.Length && this.xp >= this.lvls[this.lvl].Item2)
 		{
-			this.xp -= (global::System.Single)this.lvls[(global::System.Int32)this.lvl].Item2;
+			this.xp -= this.lvls[this.lvl].Item2;
 			this.lvl += 1;
 		}
-		System.Int32 index = System.Math.Min((System.Int32)this.lvl, this.lvls.Length - 1);
+		System.Int32 index = System.Math.Min(this.lvl, this.lvls.Length - 1);
 		this.xpBar.fillAmount = this.xp / this.lvls[index].Item2;
 		this.lvlText.text = this.lvl.ToString();
 	}
 
 	public void Save()
 	{
-		for (System.Int32 i = 0; i < this.invPanel.childCount - (System.Int32)this.OtherAmount; i++)
+		for (System.Int32 i = 0; i < this.invPanel.childCount - this.OtherAmount; i++)
 		{
 			this.PocketSlots[i].b = this.slots[i].amount;
 			this.PocketSlots[i].a = this.slots[i].id;
@@ -601,7 +590,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 			}
 			if (online == 0)
 			{
-				for (System.Int32 i = 0; i < this.invPanel.childCount - (System.Int32)this.OtherAmount; i++)
+				for (System.Int32 i = 0; i < this.invPanel.childCount - this.OtherAmount; i++)
 				{
 					this.PocketSlots[i].b = this.slots[i].amount;
 					this.PocketSlots[i].a = this.slots[i].id;
@@ -612,27 +601,9 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 					this.QuickSlots[i].b = this.qslots[i].amount;
 					this.QuickSlots[i].a = this.qslots[i].id;
 				}
-				String dts = string.Concat(new String[]
-				{
-					string.Format("{0:N1}", this.ind.healthAmount),
-					"!",
-					string.Format("{0:N1}", this.ind.foodAmount),
-					"!",
-					string.Format("{0:N1}", this.ind.waterAmount),
-					"!",
-					this.lvl.ToString(),
-					"!",
-					this.xp.ToString()
-				});
-				String dtsm = string.Concat(new String[]
-				{
-					this.ind.MaxHealth.ToString(),
-					"!",
-					this.ind.MaxFood.ToString(),
-					"!",
-					this.ind.MaxWater.ToString()
-				});
-				global::PlayerNetworkObject player1 = new global::PlayerNetworkObject
+				String dts = string.Format("{0:N1}", this.ind.healthAmount) + "!" + string.Format("{0:N1}", this.ind.foodAmount) + "!" + string.Format("{0:N1}", this.ind.waterAmount) + "!" + this.lvl.ToString() + "!" + this.xp.ToString();
+				String dtsm = this.ind.MaxHealth.ToString() + "!" + this.ind.MaxFood.ToString() + "!" + this.ind.MaxWater.ToString();
+				global::PlayerNetworkObject playerData = new global::PlayerNetworkObject
 				{
 					uid = this.uid,
 					nm = this.PlayerNickname,
@@ -648,7 +619,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				};
 				try
 				{
-					global::Proyecto26.RestClient.Patch<global::PlayerNetworkObject>("https://players-db.example/players/" + this.id + ".json", player1);
+					global::Proyecto26.RestClient.Patch<global::PlayerNetworkObject>("https://players-db.example/players/" + this.id + ".json", playerData);
 				}
 				catch (global::System.Exception)
 				{
@@ -663,48 +634,42 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				global::UnityEngine.Application.Quit();
 			}
 		}
-		yield break;
 	}
 
 	public global::System.Collections.IEnumerator NetworkLoad()
 	{
 		Int32 online = -1;
 		String vers = "";
-		Int32 timm = 0;
+		Int32 statusTries = 0;
 		global::Proyecto26.RestClient.Get<global::GetOnline>("https://status-db.example/.json").Then(delegate(global::GetOnline response)
 			{
 				online = response.online;
 				vers = response.v;
-				return;
 			});
 		while (online == -1)
 		{
-			Int32 num = timm;
-			timm = num + 1;
+			statusTries++;
 			yield return new global::UnityEngine.WaitForSeconds(0.2f);
-			if (timm >= 20)
+			if (statusTries >= 20)
 			{
 				break;
 			}
 		}
-		if (timm < 20)
+		if (statusTries < 20)
 		{
 			if (online == 0)
 			{
-				String[] array = vers.Split(new Char[]
+				String[] versions = vers.Split('!');
+				Boolean versionAccepted = false;
+				for (System.Int32 i = 0; i < versions.Length; i++)
 				{
-					'!'
-				});
-				Boolean isOldVersion = false;
-				for (System.Int32 i = 0; i < array.Length; i++)
-				{
-					if (array[i] == global::UnityEngine.Application.version)
+					if (versions[i] == global::UnityEngine.Application.version)
 					{
-						isOldVersion = true;
+						versionAccepted = true;
 						break;
 					}
 				}
-				if (!isOldVersion)
+				if (!versionAccepted)
 				{
 					global::UnityEngine.MonoBehaviour.print("isOldVersion");
 					this.StopGame("Version is old. Please update.");
@@ -724,56 +689,47 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				else
 				{
 					global::PlayerNetworkObject playerData = default(global::PlayerNetworkObject);
-					Int32 tim = 0;
-					Single progrrs = 0f;
+					Int32 playerTries = 0;
+					Single elapsedMs = 0f;
 					global::System.DateTime startTime = global::System.DateTime.Now;
 					global::Proyecto26.RestClient.Get("https://players-db.example/players/" + this.id + ".json", delegate(global::Proyecto26.RequestException ex, global::Proyecto26.ResponseHelper response)
 					{
+						if (ex != null)
 						{
-							if (ex != null)
-							{
-								UnityEngine.Debug.LogError("Ошибка запроса: " + ex.Message);
-							}
-							else
-							{
-								playerData = global::UnityEngine.JsonUtility.FromJson<global::PlayerNetworkObject>(global::System.Text.Encoding.UTF8.GetString(response.Data));
-							}
-							return;
-						}
-					}, delegate(Single progress)
-					{
-						{
-							Single t = (global::System.Single)(global::System.DateTime.Now - startTime).TotalMilliseconds;
-							progrrs += t;
-							startTime = global::System.DateTime.Now;
-							return;
-						}
-					});
-					Single iii = 3f;
-					while (playerData.uid == null)
-					{
-						Int32 num2 = tim;
-						tim = num2 + 1;
-						yield return new global::UnityEngine.WaitForSeconds(0.2f);
-						this.s.loadingBar.value += 7f;
-						if (this.s.loadingBar.value == 100f || this.s.loadingBar.value + progrrs / iii >= 100f)
-						{
-							Single num3 = iii;
-							iii = num3 + 1f;
-							this.s.loadingBar.value /= iii;
-							this.s.loadingBar.value += progrrs / iii;
+							UnityEngine.Debug.LogError("Ошибка запроса: " + ex.Message);
 						}
 						else
 						{
-							this.s.loadingBar.value += progrrs / iii;
+							playerData = global::UnityEngine.JsonUtility.FromJson<global::PlayerNetworkObject>(global::System.Text.Encoding.UTF8.GetString(response.Data));
 						}
-						progrrs = 0f;
-						if (tim >= 20)
+					}, delegate(Single progress)
+					{
+						elapsedMs += (global::System.Single)(global::System.DateTime.Now - startTime).TotalMilliseconds;
+						startTime = global::System.DateTime.Now;
+					});
+					Single divisor = 3f;
+					while (playerData.uid == null)
+					{
+						playerTries++;
+						yield return new global::UnityEngine.WaitForSeconds(0.2f);
+						this.s.loadingBar.value += 7f;
+						if (this.s.loadingBar.value == 100f || this.s.loadingBar.value + elapsedMs / divisor >= 100f)
+						{
+							divisor++;
+							this.s.loadingBar.value /= divisor;
+							this.s.loadingBar.value += elapsedMs / divisor;
+						}
+						else
+						{
+							this.s.loadingBar.value += elapsedMs / divisor;
+						}
+						elapsedMs = 0f;
+						if (playerTries >= 20)
 						{
 							break;
 						}
 					}
-					if (tim < 20)
+					if (playerTries < 20)
 					{
 						if (playerData.uid.Contains(global::UnityEngine.SystemInfo.deviceUniqueIdentifier + "!"))
 						{
@@ -794,49 +750,25 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 								{
 									this.PlayerNicknameText.text = playerData.nm + "#" + this.id;
 								}
-								this.coins = (float)playerData.m;
-								this.lvl = global::System.Int16.Parse(playerData.dts.Split(new global::System.Char[]
-								{
-									'!'
-								})[3]);
-								this.xp = global::System.Single.Parse(playerData.dts.Split(new global::System.Char[]
-								{
-									'!'
-								})[4]);
+								this.coins = playerData.m;
+								this.lvl = global::System.Int16.Parse(playerData.dts.Split('!')[3]);
+								this.xp = global::System.Single.Parse(playerData.dts.Split('!')[4]);
 								this.LvlUping();
 								this.chatManager.NotMuted = (playerData.c != "0");
-								this.ind.MaxHealth = global::System.Single.Parse(playerData.dtsm.Split(new global::System.Char[]
-								{
-									'!'
-								})[0]);
-								this.ind.MaxFood = global::System.Single.Parse(playerData.dtsm.Split(new global::System.Char[]
-								{
-									'!'
-								})[1]);
-								this.ind.MaxWater = global::System.Single.Parse(playerData.dtsm.Split(new global::System.Char[]
-								{
-									'!'
-								})[2]);
-								this.ind.healthAmount = global::System.Single.Parse(playerData.dts.Split(new global::System.Char[]
-								{
-									'!'
-								})[0]);
+								this.ind.MaxHealth = global::System.Single.Parse(playerData.dtsm.Split('!')[0]);
+								this.ind.MaxFood = global::System.Single.Parse(playerData.dtsm.Split('!')[1]);
+								this.ind.MaxWater = global::System.Single.Parse(playerData.dtsm.Split('!')[2]);
+								this.ind.healthAmount = global::System.Single.Parse(playerData.dts.Split('!')[0]);
 								if (this.ind.healthAmount > this.ind.MaxHealth)
 								{
 									this.ind.healthAmount = this.ind.MaxHealth;
 								}
-								this.ind.foodAmount = global::System.Single.Parse(playerData.dts.Split(new global::System.Char[]
-								{
-									'!'
-								})[1]);
+								this.ind.foodAmount = global::System.Single.Parse(playerData.dts.Split('!')[1]);
 								if (this.ind.foodAmount > this.ind.MaxFood)
 								{
 									this.ind.foodAmount = this.ind.MaxFood;
 								}
-								this.ind.waterAmount = global::System.Single.Parse(playerData.dts.Split(new global::System.Char[]
-								{
-									'!'
-								})[2]);
+								this.ind.waterAmount = global::System.Single.Parse(playerData.dts.Split('!')[2]);
 								if (this.ind.waterAmount > this.ind.MaxWater)
 								{
 									this.ind.waterAmount = this.ind.MaxWater;
@@ -845,9 +777,8 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 								this.QuickSlots = playerData.QuickSlots.ToArray();
 								for (System.Int32 i = 0; i < this.slots.Count; i++)
 								{
-									global::AnotherSlot[] array2 = this.PocketSlots;
 									global::InventorySlot slot = this.invPanel.GetChild(i).GetComponent<global::InventorySlot>();
-									slot.Lock = (array2[i].c == 1);
+									slot.Lock = (this.PocketSlots[i].c == 1);
 									if (slot.Lock)
 									{
 										slot.icon.color = new global::UnityEngine.Color(1f, 1f, 1f, 1f);
@@ -859,24 +790,23 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 										slot.icon.color = new global::UnityEngine.Color(1f, 1f, 1f, 0f);
 										slot.icon.sprite = null;
 									}
-									if (array2[i].a != 0)
+									if (this.PocketSlots[i].a != 0)
 									{
 										slot.Empty = false;
-										slot.id = array2[i].a;
-										slot.amount = array2[i].b;
+										slot.id = this.PocketSlots[i].a;
+										slot.amount = this.PocketSlots[i].b;
 										slot.item = this.itemsList[slot.id];
 										slot.SetIcon();
 									}
 								}
 								for (System.Int32 i = 0; i < this.qslots.Count; i++)
 								{
-									global::AnotherSlot[] array3 = this.QuickSlots;
 									global::InventorySlot slot = this.qslots[i].GetComponent<global::InventorySlot>();
-									if (array3[i].a != 0)
+									if (this.QuickSlots[i].a != 0)
 									{
 										slot.Empty = false;
-										slot.id = array3[i].a;
-										slot.amount = array3[i].b;
+										slot.id = this.QuickSlots[i].a;
+										slot.amount = this.QuickSlots[i].b;
 										slot.item = this.itemsList[slot.id];
 										slot.SetIcon();
 									}
@@ -920,7 +850,6 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 					}
 				}
 				this.s.LoadSettings();
-				yield break;
 			}
 			else
 			{
@@ -932,7 +861,6 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 			global::UnityEngine.MonoBehaviour.print("1");
 			this.StopGame("No internet connection / server timeout");
 		}
-		yield break;
 	}
 
 	private void StopGame(System.String error)
@@ -963,36 +891,12 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 	{
 		if (this.isOpened)
 		{
-			global::UnityEngine.GameObject gameObject;
-			if (eventData == null)
-			{
-				gameObject = null;
-			}
-			else
-			{
-				gameObject = eventData.pointerCurrentRaycast.gameObject;
-			}
-			global::UnityEngine.Transform transform;
-			if (gameObject == null)
-			{
-				transform = null;
-			}
-			else
-			{
-				transform = gameObject.transform.parent;
-			}
-			global::UnityEngine.Transform parent;
-			if (transform == null)
-			{
-				parent = null;
-			}
-			else
-			{
-				parent = transform.parent;
-			}
+			global::UnityEngine.GameObject hit = eventData != null ? eventData.pointerCurrentRaycast.gameObject : null;
+			global::UnityEngine.Transform hitParent = hit != null ? hit.transform.parent : null;
+			global::UnityEngine.Transform parent = hitParent != null ? hitParent.parent : null;
 			if (parent)
 			{
-				global::InventorySlot slot = eventData.pointerCurrentRaycast.gameObject.transform.parent.parent.GetComponent<global::InventorySlot>();
+				global::InventorySlot slot = parent.GetComponent<global::InventorySlot>();
 				if (slot.Empty)
 				{
 					return;
@@ -1005,7 +909,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				this.ttMaxAmount.text = slot.item.max.ToString();
 				this.ttRare.text = global::LangsList.GetWord("_rareText") + " " + global::LangsList.GetWord(slot.item.rare.ToString());
 				this.ttWeight.text = slot.weightFloat.ToString() + global::LangsList.GetWord("_weightUnit");
-				this.ttPrice.text = global::FormatNumbers.FormatNum((Single)slot.item.price) + " Đ ";
+				this.ttPrice.text = global::FormatNumbers.FormatNum(slot.item.price) + " Đ ";
 			}
 		}
 	}
@@ -1053,14 +957,14 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				inventorySlot2.weightText.text = "";
 			}
 		}
-		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + (float)(this.WeightMaxFloat / (global::System.Int32)1000) + "kg";
-		if (this.WeightAllFloat / (float)this.WeightMaxFloat >= 1f)
+		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + this.WeightMaxFloat / 1000 + "kg";
+		if (this.WeightAllFloat / this.WeightMaxFloat >= 1f)
 		{
 			this.WeightBar.fillAmount = 1f;
 		}
 		else
 		{
-			this.WeightBar.fillAmount = this.WeightAllFloat / (float)this.WeightMaxFloat;
+			this.WeightBar.fillAmount = this.WeightAllFloat / this.WeightMaxFloat;
 		}
 		this.WeightBar.color = this.weightBarGradient.Evaluate(this.WeightBar.fillAmount);
 	}
@@ -1104,14 +1008,14 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				inventorySlot2.weightText.text = "";
 			}
 		}
-		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + (float)(this.WeightMaxFloat / (global::System.Int32)1000) + "kg";
-		if (this.WeightAllFloat / (float)this.WeightMaxFloat >= 1f)
+		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + this.WeightMaxFloat / 1000 + "kg";
+		if (this.WeightAllFloat / this.WeightMaxFloat >= 1f)
 		{
 			this.WeightBar.fillAmount = 1f;
 		}
 		else
 		{
-			this.WeightBar.fillAmount = this.WeightAllFloat / (float)this.WeightMaxFloat;
+			this.WeightBar.fillAmount = this.WeightAllFloat / this.WeightMaxFloat;
 		}
 		this.WeightBar.color = this.weightBarGradient.Evaluate(this.WeightBar.fillAmount);
 	}
@@ -1236,20 +1140,20 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		{
 			return;
 		}
-		System.Int32 num = 0;
+		System.Int32 statsRaised = 0;
 		if (this.SelectSlot.item.hungerAmount != 0 && this.ind.foodAmount + this.SelectSlot.item.hungerAmount - 2f < this.ind.MaxFood)
 		{
-			num++;
+			statsRaised++;
 		}
 		if (this.SelectSlot.item.waterAmount != 0 && this.ind.waterAmount + this.SelectSlot.item.waterAmount - 2f < this.ind.MaxWater)
 		{
-			num++;
+			statsRaised++;
 		}
 		if (this.SelectSlot.item.healAmount != 0 && this.ind.healthAmount + this.SelectSlot.item.healAmount - 1f < this.ind.MaxHealth)
 		{
-			num++;
+			statsRaised++;
 		}
-		if (num > 0)
+		if (statsRaised > 0)
 		{
 			this.SelectSlot.amount--;
 			this.ind.ChangeHealthAmount(this.SelectSlot.item.healAmount);
@@ -1270,9 +1174,9 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 
 	public void Split()
 	{
-		if (this.SelectSlot.GetComponent<global::InventorySlot>().amount > 1 && this.SelectSlot.index != 0)
+		if (this.SelectSlot.amount > 1 && this.SelectSlot.index != 0)
 		{
-			for (System.Int32 i = 0; i < this.invPanel.childCount - (System.Int32)this.OtherAmount; i++)
+			for (System.Int32 i = 0; i < this.invPanel.childCount - this.OtherAmount; i++)
 			{
 				global::InventorySlot inventorySlot = this.invPanel.GetChild(i).GetComponent<global::InventorySlot>();
 				if (!inventorySlot.Lock && inventorySlot.Empty)
@@ -1300,7 +1204,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		}
 	}
 
-	private global::System.Collections.IEnumerator AnimPickuping(System.Boolean xpp)
+	private global::System.Collections.IEnumerator AnimPickuping(System.Boolean givesXp)
 	{
 		if (this.pickuping)
 		{
@@ -1335,13 +1239,12 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 					this.pickup.SetActive(false);
 				}
 			}
-			if (xpp)
+			if (givesXp)
 			{
 				this.xp += re.xp;
 				this.LvlUping();
 			}
 		}
-		yield break;
 	}
 
 	private global::System.Collections.IEnumerator AnimHit(System.Boolean ignoreHit)
@@ -1381,7 +1284,6 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				this.pickup.SetActive(false);
 			}
 		}
-		yield break;
 	}
 
 	public void PickUp()
@@ -1420,7 +1322,6 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		go.layer = 11;
 		yield return new global::UnityEngine.WaitForSeconds(5f);
 		global::UnityEngine.Object.Destroy(go);
-		yield break;
 	}
 
 	private void OnTriggerStay(global::UnityEngine.Collider other)
@@ -1480,15 +1381,15 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 
 	public System.Int32 FindItemInPocket(global::ItemScriptableObject item)
 	{
-		System.Int32 num = 0;
+		System.Int32 count = 0;
 		foreach (global::InventorySlot inventorySlot in this.slots)
 		{
 			if (inventorySlot.item == item)
 			{
-				num += inventorySlot.amount;
+				count += inventorySlot.amount;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void AddItem(global::ItemScriptableObject _item, System.Int32 amount)
@@ -1537,17 +1438,17 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 			}
 		}
-		System.Boolean flag = true;
-		System.Boolean flag2 = false;
+		System.Boolean noFreeSlot = true;
+		System.Boolean freeSlotFound = false;
 		foreach (global::InventorySlot inventorySlot3 in this.slots)
 		{
-			if (inventorySlot3.Empty && !inventorySlot3.Lock && !flag2)
+			if (inventorySlot3.Empty && !inventorySlot3.Lock && !freeSlotFound)
 			{
-				flag = false;
-				flag2 = true;
+				noFreeSlot = false;
+				freeSlotFound = true;
 			}
 		}
-		if (flag && amount > 0)
+		if (noFreeSlot && amount > 0)
 		{
 			this.SpawnItem(_item, amount);
 		}
@@ -1556,18 +1457,18 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 
 	public void RemoveItems(global::ItemScriptableObject _item, System.Int32 _amount)
 	{
-		System.Int32 num = _amount;
+		System.Int32 remaining = _amount;
 		foreach (global::InventorySlot inventorySlot in this.slots)
 		{
-			if (!inventorySlot.Empty && inventorySlot.item == _item && num > 0)
+			if (!inventorySlot.Empty && inventorySlot.item == _item && remaining > 0)
 			{
-				if (inventorySlot.amount > num)
+				if (inventorySlot.amount > remaining)
 				{
-					inventorySlot.amount -= num;
-					num = 0;
+					inventorySlot.amount -= remaining;
+					remaining = 0;
 					break;
 				}
-				num -= inventorySlot.amount;
+				remaining -= inventorySlot.amount;
 				this.drag.NullifySlotData(inventorySlot);
 			}
 		}
@@ -1577,8 +1478,8 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 	public void SpawnToConsole()
 	{
 		System.Int32 index = global::UnityEngine.Random.Range(1, this.itemsList.Count);
-		System.Int32 num = global::UnityEngine.Random.Range(1, this.itemsList[index].max);
-		this.SpawnItem(this.itemsList[index], num);
+		System.Int32 amount = global::UnityEngine.Random.Range(1, this.itemsList[index].max);
+		this.SpawnItem(this.itemsList[index], amount);
 	}
 
 	public void SpawnItem(global::ItemScriptableObject _item, System.Int32 _amount)
