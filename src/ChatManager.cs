@@ -50,8 +50,6 @@ public class ChatManager : MonoBehaviour
     {
         if (chat.activeSelf)
         {
-            int progres = 0;
-            DateTime startTime = DateTime.Now;
             Message message = null;
             bool DataReceived = false;
             RestClient.Get($"https://chat-db.example/ms/{id}.json", (ex, response) =>
@@ -69,8 +67,6 @@ public class ChatManager : MonoBehaviour
                 }
             }, progress =>
             {
-                var elapsedTime = (DateTime.Now - startTime).TotalMilliseconds;
-                progres++;
             });
             while (!DataReceived)
             {
@@ -93,8 +89,6 @@ public class ChatManager : MonoBehaviour
         if (chat.activeSelf)
         {
             SMSs = new List<Message>();
-            int progres = 0;
-            DateTime startTime = DateTime.Now;
             ActiveMessagesIDs activeMessagesID = null;
             bool DataReceived = false;
             RestClient.Get($"https://chat-db.example/as.json", (ex, response) =>
@@ -112,8 +106,6 @@ public class ChatManager : MonoBehaviour
                 }
             }, progress =>
             {
-                var elapsedTime = (DateTime.Now - startTime).TotalMilliseconds;
-                progres++;
             });
             while (!DataReceived)
             {
@@ -149,9 +141,9 @@ public class ChatManager : MonoBehaviour
                             }
                             // A message that failed or is missing on the server stands as null.
                             SMSs.RemoveAll(sms => sms == null);
-                            if (SMSs.ToArray().Length == 1)
+                            if (SMSs.Count == 1)
                             {
-                                StartCoroutine(SmsController(SMSs.ToArray()[0], true));
+                                StartCoroutine(SmsController(SMSs[0], true));
                             }
                             else
                             {
@@ -204,11 +196,11 @@ public class ChatManager : MonoBehaviour
         chatTurner.SetActive(!chat.activeSelf);
         inventory.graphy.sortingOrder = chat.activeSelf ? 0 : 30000;
     }
-    public void ChatTurn(bool bl)
+    public void ChatTurn(bool open)
     {
-        chat.SetActive(bl);
+        chat.SetActive(open);
         chatTurner.SetActive(!chat.activeSelf);
-        inventory.graphy.sortingOrder = bl ? 0 : 30000;
+        inventory.graphy.sortingOrder = open ? 0 : 30000;
     }
     public void sendSms()
     {
@@ -246,25 +238,25 @@ public class ChatManager : MonoBehaviour
             Array.Sort(sorted, (x, y) => int.Parse(x).CompareTo(int.Parse(y)));
             if ((sorted.Length + 1) > 20)
             {
-                string text_1 = "";
+                string keptIds = "";
                 Destroy(chatContent.transform.GetChild(0).gameObject);
                 for (int i = 0; i < (sorted.Length - 1); i++)
                 {
                     if (i == 0)
                     {
-                        text_1 += sorted[i + 1];
+                        keptIds += sorted[i + 1];
                     }
                     else
                     {
-                        text_1 += "," + sorted[i + 1];
+                        keptIds += "," + sorted[i + 1];
                     }
                 }
-                text_1 += $",{int.Parse(messIDs.sms.Split(',').Last().ToString()) + 1}";
-                messIDs.sms = text_1;
+                keptIds += $",{int.Parse(messIDs.sms.Split(',').Last()) + 1}";
+                messIDs.sms = keptIds;
             }
             else
             {
-                messIDs.sms += $",{int.Parse(messIDs.sms.Split(',').Last().ToString()) + 1}";
+                messIDs.sms += $",{int.Parse(messIDs.sms.Split(',').Last()) + 1}";
             }
             ActiveMessagesIDs msgIDs = new ActiveMessagesIDs
             {
@@ -273,7 +265,7 @@ public class ChatManager : MonoBehaviour
             try
             {
                 RestClient.Patch<Message>($"https://chat-db.example/ms/" +
-                    $"{int.Parse(messIDs.sms.Split(',').Last().ToString())}.json", msg);
+                    $"{int.Parse(messIDs.sms.Split(',').Last())}.json", msg);
             }
             catch (Exception)
             {
@@ -330,8 +322,7 @@ public class ChatManager : MonoBehaviour
     }
     string GetCurrTime()
     {
-        string date = DateTime.Now.ToString("HH:mm:ss");
-        return $"{date}";
+        return DateTime.Now.ToString("HH:mm:ss");
     }
 }
 [Serializable]

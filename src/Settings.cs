@@ -92,7 +92,7 @@ public class Settings : MonoBehaviour
         {
             QualitySettings.SetQualityLevel(0);
         }
-        ismap = QualitySettings.GetQualityLevel() == 0 ? false : true;
+        ismap = QualitySettings.GetQualityLevel() != 0;
         sensitivityGO.SetActive(ismap);
         minimapqGO.SetActive(!ismap);
         versionText.text = Application.version + " " + versionType;
@@ -180,7 +180,7 @@ public class Settings : MonoBehaviour
 
     public void SaveSettings()
     {
-        SettingsStruct settings = new SettingsStruct();
+        SettingsStruct settings;
         if (ismap)
         {
             settings = new SettingsStruct()
@@ -377,9 +377,9 @@ public class Settings : MonoBehaviour
         print(RegOrLog ? "loging" : "Register");
         if (RegOrLog)
         {
-            var nickField = RegistrationWindow.transform.GetChild(1).GetComponent<InputField>();
+            var idField = RegistrationWindow.transform.GetChild(1).GetComponent<InputField>();
             int pId = 0;
-            try { pId = int.Parse(nickField.text); } catch (Exception) { }
+            try { pId = int.Parse(idField.text); } catch (Exception) { }
             if (pId == 0)
             {
                 ErrorLogin.SetActive(true);
@@ -388,8 +388,8 @@ public class Settings : MonoBehaviour
                 return;
             }
             var loginField = RegistrationWindow.transform.GetChild(2).GetComponent<InputField>();
-            int loginLenght = loginField.text.Length;
-            if (loginLenght <= 4 || loginLenght >= 10)
+            int loginLength = loginField.text.Length;
+            if (loginLength <= 4 || loginLength >= 10)
             {
                 ErrorLogin.SetActive(true);
                 ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthLogin");
@@ -397,8 +397,8 @@ public class Settings : MonoBehaviour
                 return;
             }
             var passwField = RegistrationWindow.transform.GetChild(3).GetComponent<InputField>();
-            int passwLenght = passwField.text.Length;
-            if (passwLenght == 0 || passwLenght >= 12)
+            int passwLength = passwField.text.Length;
+            if (passwLength == 0 || passwLength >= 12)
             {
                 ErrorLogin.SetActive(true);
                 ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthPassword");
@@ -406,13 +406,13 @@ public class Settings : MonoBehaviour
                 return;
             }
 
-            StartCoroutine("loging", new string[] { nickField.text, loginField.text, passwField.text });
+            StartCoroutine("LoggingIn", new string[] { idField.text, loginField.text, passwField.text });
         }
         else
         {
             var nickField = RegistrationWindow.transform.GetChild(1).GetComponent<InputField>();
-            int nickLenght = nickField.text.Length;
-            if (nickLenght <= 3 || nickLenght >= 14)
+            int nickLength = nickField.text.Length;
+            if (nickLength <= 3 || nickLength >= 14)
             {
                 ErrorLogin.SetActive(true);
                 ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthNickname");
@@ -420,8 +420,8 @@ public class Settings : MonoBehaviour
                 return;
             }
             var loginField = RegistrationWindow.transform.GetChild(2).GetComponent<InputField>();
-            int loginLenght = loginField.text.Length;
-            if (loginLenght <= 4 || loginLenght >= 10)
+            int loginLength = loginField.text.Length;
+            if (loginLength <= 4 || loginLength >= 10)
             {
                 ErrorLogin.SetActive(true);
                 ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthLogin");
@@ -429,8 +429,8 @@ public class Settings : MonoBehaviour
                 return;
             }
             var passwField = RegistrationWindow.transform.GetChild(3).GetComponent<InputField>();
-            int passwLenght = passwField.text.Length;
-            if (passwLenght == 0 || passwLenght >= 12)
+            int passwLength = passwField.text.Length;
+            if (passwLength == 0 || passwLength >= 12)
             {
                 ErrorLogin.SetActive(true);
                 ErrorLogin.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord("_errorLengthPassword");
@@ -440,25 +440,25 @@ public class Settings : MonoBehaviour
 
            
             fields = new string[] { nickField.text, loginField.text, passwField.text };
-            StartCoroutine(register());
+            StartCoroutine(Registering());
         }
     }
     
     public void LoginSliderTurner(Slider slider)
     {
         if (!ismap) { return; }
-        RegOrLog = slider.value == 0 ? false : true;
+        RegOrLog = slider.value != 0;
         field1.transform.parent.GetComponent<InputField>().contentType = !RegOrLog ?  InputField.ContentType.Standard : InputField.ContentType.IntegerNumber;
         field1.transform.parent.GetComponent<InputField>().text = "";
-        var worldTranslator = field1.transform.parent.GetChild(0).GetComponent<TextTranslator>();
-        if (!worldTranslator) { worldTranslator = field1.transform.parent.GetChild(1).GetComponent<TextTranslator>(); }
-        worldTranslator.key = !RegOrLog ?  "_inputfieldNickname" : "_inputfieldID";
-        worldTranslator.ReTranslate();
+        var labelTranslator = field1.transform.parent.GetChild(0).GetComponent<TextTranslator>();
+        if (!labelTranslator) { labelTranslator = field1.transform.parent.GetChild(1).GetComponent<TextTranslator>(); }
+        labelTranslator.key = !RegOrLog ?  "_inputfieldNickname" : "_inputfieldID";
+        labelTranslator.ReTranslate();
         var dualText = LangsList.GetWord("_loginSwitcher");
         slider.transform.parent.GetComponent<Text>().text = !RegOrLog ? "<color=#DE0000>" + dualText.Split('/')[0] + "</color> / " + dualText.Split('/')[1] : dualText.Split('/')[0] + " / <color=#DE0000>" + dualText.Split('/')[1] + "</color>";
     }
 
-    private IEnumerator register()
+    private IEnumerator Registering()
     {
         bool canName = false;
         bool canLogin = false;
@@ -467,9 +467,9 @@ public class Settings : MonoBehaviour
             print("TAKING USER DATAS");
             bool failed = false;
             RestClient.Get<Logins>("https://accounts-db.example/ll/.json").Then(
-            responce =>
+            response =>
             {
-                datas = responce;
+                datas = response;
             }).Catch(error => failed = true);
             while (datas.nicknames.Length == 0 && !failed) { yield return new WaitForSeconds(0.2f); }
             if (failed)
@@ -520,7 +520,7 @@ public class Settings : MonoBehaviour
         yield return null;
     }
 
-    private IEnumerator loging(string[] field)
+    private IEnumerator LoggingIn(string[] field)
     {
         if (playerObj.dts == null || playerObj.id != int.Parse(field[0])) 
         { 
@@ -602,7 +602,7 @@ public class Settings : MonoBehaviour
         ErrorLogin.SetActive(false);
         // The accounts are taken again so that a registration made since the check is kept.
         bool fresh = false;
-        RestClient.Get<Logins>("https://accounts-db.example/ll/.json").Then(responce => { datas = responce; fresh = true; }).Catch(error => fresh = true);
+        RestClient.Get<Logins>("https://accounts-db.example/ll/.json").Then(response => { datas = response; fresh = true; }).Catch(error => fresh = true);
         while (!fresh) { yield return new WaitForSeconds(0.2f); }
         inventory.PlayerNickname = fields[0];
         inventory.PlayerNicknameText.text = fields[0] + "#" + datas.id;
