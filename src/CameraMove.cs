@@ -72,9 +72,8 @@ public class CameraMove : MonoBehaviour, IDragHandler, IPointerDownHandler, IPoi
     }
     public void Resume(bool b)
     {
-        bool c = !b;
-        stop = c;
-        panelForLoc.SetActive(c);
+        stop = !b;
+        panelForLoc.SetActive(!b);
     }
     public void OnDrag(PointerEventData eventData)
     {

@@ -70,8 +70,8 @@ public class Chest : MonoBehaviour {
 
         try
         {
-            var contentFileStream = File.ReadAllText(savePath);
-            var loadObject = JsonUtility.FromJson<ChestStruct>(contentFileStream);
+            var content = File.ReadAllText(savePath);
+            var loadObject = JsonUtility.FromJson<ChestStruct>(content);
             itemsInChest = loadObject.contains;
         }
         catch (System.Exception) { }

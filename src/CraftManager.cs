@@ -75,11 +75,11 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         {
             // Each row expects child 0 as the name text, child 1 as the icon and child 2 holding
             // the required-amount text.
-            GameObject childTransform = itemsPanelForCraft.transform.GetChild(i).gameObject;
-            childTransform.gameObject.SetActive(true);
-            childTransform.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord(SelectCraft.craftResources[i].craftObject.name_key);
-            childTransform.transform.GetChild(1).GetComponent<Image>().sprite = SelectCraft.craftResources[i].craftObject.icon;
-            childTransform.transform.GetChild(2).GetChild(0).GetComponent<Text>().text = SelectCraft.craftResources[i].amount.ToString();
+            GameObject row = itemsPanelForCraft.transform.GetChild(i).gameObject;
+            row.SetActive(true);
+            row.transform.GetChild(0).GetComponent<Text>().text = LangsList.GetWord(SelectCraft.craftResources[i].craftObject.name_key);
+            row.transform.GetChild(1).GetComponent<Image>().sprite = SelectCraft.craftResources[i].craftObject.icon;
+            row.transform.GetChild(2).GetChild(0).GetComponent<Text>().text = SelectCraft.craftResources[i].amount.ToString();
         }
         ItemIcon.sprite = SelectCraft.craftedItem.icon;
         ItemName.text = LangsList.GetWord(SelectCraft.craftedItem.name_key);
@@ -104,7 +104,7 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
         if (can < SelectCraft.craftResources.Count) return;
         if (inv.lvl < SelectCraft.requiredLvl) return;
         // Counts resources taken; the crafted item is added only when every resource was taken.
-        int a = 0;
+        int taken = 0;
         for (int i = 0; i < itemsPanelForCraft.transform.childCount; i++)
         {
             if (itemsPanelForCraft.transform.GetChild(i).gameObject.activeSelf)
@@ -112,10 +112,10 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
                 if (SelectCraft.craftResources[i].amountinplayer - SelectCraft.craftResources[i].amount * craftAmt < 0)
                     break;
                 inv.RemoveItems(SelectCraft.craftResources[i].craftObject, SelectCraft.craftResources[i].amount * craftAmt);
-                a++;
+                taken++;
             }
         }
-        if (a >= SelectCraft.craftResources.Count)
+        if (taken >= SelectCraft.craftResources.Count)
         {
             inv.AddItem(SelectCraft.craftedItem, SelectCraft.craftAmount * craftAmt);
         }
@@ -142,13 +142,13 @@ public class CraftManager : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
 
         oldPanel = SelectPanel;
     }
-    public void CPTurn(bool bl)
+    public void CPTurn(bool open)
     {
         inv.chatManager.ChatTurn(false);
-        inv.graphy.sortingOrder = bl ? 0 : 30000;//Вывод слоя графика
+        inv.graphy.sortingOrder = open ? 0 : 30000;//Вывод слоя графика
 
-        opened = bl; //Открыт/закрыт крафтинг
-        CraftPanel.SetActive(bl); //Показать/скрыть самму панель крафтинга
+        opened = open; //Открыт/закрыт крафтинг
+        CraftPanel.SetActive(open); //Показать/скрыть самму панель крафтинга
 
         CraftButtonsColor();
     }

@@ -18,7 +18,7 @@ public class InvPlayerRot : MonoBehaviour, IPointerDownHandler, IPointerUpHandle
     {
         if (!inv.in_map)
         {
-            originGOrot = inv.gameObject.transform.GetChild(0).GetChild(2).transform.rotation;
+            originGOrot = inv.transform.GetChild(0).GetChild(2).rotation;
         }
 
     }

@@ -26,9 +26,9 @@ public class Move : MonoBehaviour
             // 1.02 s shows 59 and carries 0.02 s.
             if (time >= 1)
             {
-                int rt = Mathf.RoundToInt(fps / time);
+                int frameRate = Mathf.RoundToInt(fps / time);
 
-                FpsText.text = rt.ToString();
+                FpsText.text = frameRate.ToString();
                 time--;
                 fps = 0;
             }

@@ -22,8 +22,8 @@ using UnityEngine.EventSystems;
         {
             //---------------- Select item icon and show it into item slots ----------------
 
-            iconGO.GetComponent<Image>().color = new Color(1, 1, 1, 1);
-            iconGO.GetComponent<Image>().sprite = icon;
+            iconGO.color = new Color(1, 1, 1, 1);
+            iconGO.sprite = icon;
 
         }
     }

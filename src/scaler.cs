@@ -20,7 +20,7 @@ public class scaler : MonoBehaviour
 
             gameObject.transform.localScale = scaleOrigin / scaleFactor;
 
-            gameObject.GetComponent<UnityEngine.UI.Text>().fontSize *= scaleFactor;
+            gameObject.GetComponent<Text>().fontSize *= scaleFactor;
         }
     }
 }

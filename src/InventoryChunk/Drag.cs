@@ -92,7 +92,7 @@ namespace InventoryChunk
                 return;
             }
             // Slots are told apart by name, so slot names must be unique.
-            bool notEmpty = slotScript.name != oldSlot.name;
+            bool isOtherSlot = slotScript.name != oldSlot.name;
             inventory.SelectSlot = slotScript;
             // Locked slots are bought in order. With index 5, child 3 must already be unlocked,
             // and then child 4 is unlocked if the coins cover its price without going below zero.
@@ -115,7 +115,7 @@ namespace InventoryChunk
                     }
                 }
             }
-            else if ((slotScript.spec == false) && notEmpty && slotScript.qindex != inventory.dropIndex)
+            else if ((slotScript.spec == false) && isOtherSlot && slotScript.qindex != inventory.dropIndex)
                 ExchangeSlotData(slotScript); // swap
             else if (slotScript.spec)
             {
@@ -138,7 +138,7 @@ namespace InventoryChunk
 
             // After a swap of the same item, the stacks merge back into the target. With max 10,
             // target 6 and source 7, the target becomes 10 and 3 stay behind.
-            if (slotScript.item == oldSlot.item && notEmpty && !slotScript.ignore)
+            if (slotScript.item == oldSlot.item && isOtherSlot && !slotScript.ignore)
             {
                 if (slotScript.amount + oldSlot.amount <= oldSlot.item.max)
                 {

@@ -100,7 +100,7 @@ namespace InventoryChunk{
                 
                 // speed is from the previous frame. The 0.08 pushes the animator out of idle, so
                 // speed 3 gives 0.58.
-                inventory.setsp = ((speed / maximalSpeed) * 1f) + .08f;
+                inventory.setsp = speed / maximalSpeed + .08f;
                 playerAnimator.SetFloat("speed", inventory.setsp);
                 vc3.x = inventory.player.position.x;
                 vc3.z = inventory.player.position.z;
