@@ -282,7 +282,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 	{
 		if (global::UnityEngine.Input.GetKeyDown(global::UnityEngine.KeyCode.Backspace))
 		{
-			global::UnityEngine.MonoBehaviour.print(global::pps.GetInt("id_"));
+			print(global::pps.GetInt("id_"));
 		}
 		if (this.bs)
 		{
@@ -565,7 +565,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		}
 		catch (global::System.Exception)
 		{
-			global::UnityEngine.MonoBehaviour.print("error 508");
+			print("error 508");
 		}
 	}
 
@@ -573,7 +573,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 	{
 		if (this.firstUpdate == 0)
 		{
-			global::UnityEngine.MonoBehaviour.print("first");
+			print("first");
 			this.firstUpdate += 1;
 		}
 		else
@@ -623,7 +623,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 				catch (global::System.Exception)
 				{
-					global::UnityEngine.MonoBehaviour.print("error 577");
+					print("error 577");
 				}
 				yield return null;
 			}
@@ -671,14 +671,14 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 				if (!versionAccepted)
 				{
-					global::UnityEngine.MonoBehaviour.print("isOldVersion");
+					print("isOldVersion");
 					this.StopGame("Version is old. Please update.");
 					yield break;
 				}
 				this.id = global::pps.GetInt("id_");
 				if (this.id == 0)
 				{
-					global::UnityEngine.MonoBehaviour.print("4");
+					print("4");
 					this.canSave = false;
 					this.register = true;
 					this.ind.Stopped = true;
@@ -821,7 +821,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 							}
 							else
 							{
-								global::UnityEngine.MonoBehaviour.print("3");
+								print("3");
 								this.canSave = false;
 								this.register = true;
 								this.ind.Stopped = true;
@@ -840,7 +840,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 					}
 					else
 					{
-						global::UnityEngine.MonoBehaviour.print("2");
+						print("2");
 						this.ind.Stopped = true;
 						this.register = true;
 						this.canSave = false;
@@ -858,7 +858,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		}
 		else
 		{
-			global::UnityEngine.MonoBehaviour.print("1");
+			print("1");
 			this.StopGame("No internet connection / server timeout");
 		}
 	}
@@ -937,24 +937,24 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 			}
 		}
-		foreach (global::InventorySlot inventorySlot2 in this.qslots)
+		foreach (global::InventorySlot quickSlot in this.qslots)
 		{
-			if (!inventorySlot2.Empty)
+			if (!quickSlot.Empty)
 			{
-				inventorySlot2.AmountText.text = inventorySlot2.amount.ToString();
-				inventorySlot2.weightFloat = (System.Single)inventorySlot2.amount * inventorySlot2.item.weight;
-				inventorySlot2.weightText.text = inventorySlot2.weightFloat.ToString();
-				if (this.qslots.IndexOf(inventorySlot2) < 4)
+				quickSlot.AmountText.text = quickSlot.amount.ToString();
+				quickSlot.weightFloat = (System.Single)quickSlot.amount * quickSlot.item.weight;
+				quickSlot.weightText.text = quickSlot.weightFloat.ToString();
+				if (this.qslots.IndexOf(quickSlot) < 4)
 				{
-					this.WeightAllFloat += inventorySlot2.weightFloat;
+					this.WeightAllFloat += quickSlot.weightFloat;
 				}
 			}
 			else
 			{
-				inventorySlot2.AmountText.text = "";
-				inventorySlot2.icon.sprite = null;
-				inventorySlot2.weightFloat = 0;
-				inventorySlot2.weightText.text = "";
+				quickSlot.AmountText.text = "";
+				quickSlot.icon.sprite = null;
+				quickSlot.weightFloat = 0;
+				quickSlot.weightText.text = "";
 			}
 		}
 		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + this.WeightMaxFloat / 1000 + "kg";
@@ -990,22 +990,22 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 			}
 		}
-		foreach (global::InventorySlot inventorySlot2 in this.qslots)
+		foreach (global::InventorySlot quickSlot in this.qslots)
 		{
-			if (!inventorySlot2.Empty)
+			if (!quickSlot.Empty)
 			{
-				inventorySlot2.AmountText.text = inventorySlot2.amount.ToString();
-				inventorySlot2.weightFloat = (System.Single)inventorySlot2.amount * inventorySlot2.item.weight;
-				inventorySlot2.weightText.text = inventorySlot2.weightFloat.ToString();
-				if (this.qslots.IndexOf(inventorySlot2) < 4)
+				quickSlot.AmountText.text = quickSlot.amount.ToString();
+				quickSlot.weightFloat = (System.Single)quickSlot.amount * quickSlot.item.weight;
+				quickSlot.weightText.text = quickSlot.weightFloat.ToString();
+				if (this.qslots.IndexOf(quickSlot) < 4)
 				{
-					this.WeightAllFloat += inventorySlot2.weightFloat;
+					this.WeightAllFloat += quickSlot.weightFloat;
 				}
 			}
 			else
 			{
-				inventorySlot2.weightFloat = 0;
-				inventorySlot2.weightText.text = "";
+				quickSlot.weightFloat = 0;
+				quickSlot.weightText.text = "";
 			}
 		}
 		this.WeightAllText.text = this.WeightAllFloat / 1000f + "kg / " + this.WeightMaxFloat / 1000 + "kg";
@@ -1196,7 +1196,7 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 					inventorySlot.Empty = false;
 					inventorySlot.item = this.SelectSlot.item;
 					inventorySlot.SetIcon();
-					global::UnityEngine.MonoBehaviour.print(inventorySlot.name);
+					print(inventorySlot.name);
 					break;
 				}
 			}
@@ -1411,24 +1411,24 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 				else if (inventorySlot.index == 30)
 				{
-					foreach (global::InventorySlot inventorySlot2 in this.slots)
+					foreach (global::InventorySlot emptySlot in this.slots)
 					{
-						if (!inventorySlot2.Lock && inventorySlot2.Empty)
+						if (!emptySlot.Lock && emptySlot.Empty)
 						{
-							inventorySlot2.item = _item;
+							emptySlot.item = _item;
 							if (amount > _item.max)
 							{
-								inventorySlot2.amount = _item.max;
+								emptySlot.amount = _item.max;
 								amount -= _item.max;
 							}
 							else if (amount <= _item.max)
 							{
-								inventorySlot2.amount = amount;
+								emptySlot.amount = amount;
 								amount = 0;
 							}
-							inventorySlot2.id = inventorySlot2.item.id;
-							inventorySlot2.Empty = false;
-							inventorySlot2.SetIcon();
+							emptySlot.id = emptySlot.item.id;
+							emptySlot.Empty = false;
+							emptySlot.SetIcon();
 							if (amount < 1)
 							{
 								break;
@@ -1440,9 +1440,9 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 		}
 		System.Boolean noFreeSlot = true;
 		System.Boolean freeSlotFound = false;
-		foreach (global::InventorySlot inventorySlot3 in this.slots)
+		foreach (global::InventorySlot slot in this.slots)
 		{
-			if (inventorySlot3.Empty && !inventorySlot3.Lock && !freeSlotFound)
+			if (slot.Empty && !slot.Lock && !freeSlotFound)
 			{
 				noFreeSlot = false;
 				freeSlotFound = true;
