@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.EventSystems.IPointerEnterHandler, global::UnityEngine.EventSystems.IEventSystemHandler, global::UnityEngine.EventSystems.IPointerExitHandler
+public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.EventSystems.IPointerEnterHandler, global::UnityEngine.EventSystems.IPointerExitHandler
 {
 	[global::UnityEngine.SerializeField]
 	public global::InventoryChunk.Drag drag;
