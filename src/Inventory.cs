@@ -1411,24 +1411,24 @@ public class Inventory : global::UnityEngine.MonoBehaviour, global::UnityEngine.
 				}
 				else if (inventorySlot.index == 30)
 				{
-					foreach (global::InventorySlot emptySlot in this.slots)
+					foreach (global::InventorySlot slot in this.slots)
 					{
-						if (!emptySlot.Lock && emptySlot.Empty)
+						if (!slot.Lock && slot.Empty)
 						{
-							emptySlot.item = _item;
+							slot.item = _item;
 							if (amount > _item.max)
 							{
-								emptySlot.amount = _item.max;
+								slot.amount = _item.max;
 								amount -= _item.max;
 							}
 							else if (amount <= _item.max)
 							{
-								emptySlot.amount = amount;
+								slot.amount = amount;
 								amount = 0;
 							}
-							emptySlot.id = emptySlot.item.id;
-							emptySlot.Empty = false;
-							emptySlot.SetIcon();
+							slot.id = slot.item.id;
+							slot.Empty = false;
+							slot.SetIcon();
 							if (amount < 1)
 							{
 								break;
